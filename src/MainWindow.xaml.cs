@@ -27,6 +27,7 @@ namespace tts
         private UserComponent.PolyphonicWord_All polyphonicWord_All = null;
         private UserComponent.Copywriting copywriting = null;
         private Views.VideoTools videoTools = null;
+        private UserComponent.ToolsComponent.Loading loading = null;
         private AdornerLayer adornerLayer;
         private Models.OverlayAdorner adornerLogin;
         private Models.OverlayAdorner adornerVip;
@@ -85,7 +86,7 @@ namespace tts
             adornerDubbingAnchor = new Models.OverlayAdorner(root, new Views.DubbingAnchor());
             adornerBackgroundMusic = new Models.OverlayAdorner(root, new Views.BackgroundMusic());
             adornerShare = new Models.OverlayAdorner(root, new Views.Share());
-            adornerRights = new Models.OverlayAdorner(root, new UserComponent.RightsPopup());
+            adornerRights = new Models.OverlayAdorner(root, new UserComponent.Equity());
         }
 
         /// <summary>
@@ -99,6 +100,7 @@ namespace tts
             // This restores the draft saved by Ctrl+S or by the close button.
             workSpace.text.Text = Utils.UserInfo.GetSettingString("text");
             dialogueDubbing = new Views.DialogueDubbing();
+            dubbingAnchor = new Views.DubbingAnchor();
             sampleTemplate = new Views.SampleTemplate();
             works = new Views.Works();
             userInfoView = new UserComponent.UserInfoView();
@@ -123,10 +125,11 @@ namespace tts
             adornerSynth = new Models.OverlayAdorner(root, new UserComponent.Synth());
             adornerUserInfo = new Models.OverlayAdorner(root, userInfoView);
             adornerUpdateMandatory = new Models.OverlayAdorner(root, new UserComponent.Update_Mandatory());
-            adornerLoading = new Models.OverlayAdorner(root, new UserComponent.ToolsComponent.Loading());
+            loading = new UserComponent.ToolsComponent.Loading();
+            adornerLoading = new Models.OverlayAdorner(root, loading);
             adornerReport = new Models.OverlayAdorner(root, new UserComponent.ReportPopup());
             adornerSet = new Models.OverlayAdorner(root, new UserComponent.SetView());
-            adornerPolyphonicWord_All = new Models.OverlayAdorner(root, new UserComponent.PolyphonicWord_All());
+            adornerPolyphonicWord_All = new Models.OverlayAdorner(root, polyphonicWord_All);
             adornerCopywriting = new Models.OverlayAdorner(root, copywriting);
 
 
@@ -215,6 +218,7 @@ namespace tts
                     frame.NavigationService.Navigate(dialogueDubbing);
                     break;
                 case "3":
+                    frame.NavigationService.Navigate(dubbingAnchor);
                     break;
                 case "4":
                     frame.NavigationService.Navigate(sampleTemplate);
@@ -234,6 +238,7 @@ namespace tts
                     works.SelecteWorks();
                     break;
                 case "8":
+                    leftPopup.IsOpen = true;
                     break;
                 default:
                     break;
@@ -477,9 +482,10 @@ namespace tts
         /// <summary>
         /// 显示通用的Loading
         /// </summary>
-        public void ShowLoading()
+        public void ShowLoading(string text)
         {
             adornerLayer.Add(adornerLoading);
+            loading.loadingText(text);
         }
 
         /// <summary>
@@ -646,6 +652,8 @@ namespace tts
                     frame.NavigationService.Navigate(dialogueDubbing);
                     break;
                 case "3":
+                    Menu3.IsChecked = true;
+                    frame.NavigationService.Navigate(dubbingAnchor);
                     break;
                 case "4":
                     Menu4.IsChecked = true;

@@ -191,6 +191,33 @@ namespace tts.Api
             string response_bak = DesUtil.Decrypt(response_content, requestUrl.Replace("c=", "|").Split('|')[1].Split('&')[0] + aeskey);
             return (JObject)JsonConvert.DeserializeObject(response_bak);
         }
+        /// <summary>
+        /// Http请求--推文接口，参数以指令号 code 和设备号 AES 加密
+        /// </summary>
+        /// <param name="requestUrl">完整地址（包括域名）</param>
+        /// <param name="cmd">指令号</param>
+        /// <param name="param">参数</param>
+        /// <param name="code">加密用的指令号</param>
+        /// <returns>失败时为 null</returns>
+        public static async Task<JObject> requestSWyc(string requestUrl, string cmd, JObject param, string code)
+        {
+            String plaintext = JsonConvert.SerializeObject(Param.requestParam(cmd, param));
+            String machineId = APP.MachineId;
+            String aeskey = "winp" + code;
+            for (int i = 0; i < machineId.Length; i += 4)
+            {
+                aeskey = aeskey + machineId[i];
+            }
+            HttpClient client = new HttpClient(new HttpClientHandler() { Proxy = null });
+            var content = new StringContent(AesUtil.Encrypt(plaintext, aeskey, ""), Encoding.UTF8, "application/json");
+            HttpResponseMessage response = await client.PostAsync(requestUrl, content);
+            JObject response_content_jobj = JObject.Parse(await response.Content.ReadAsStringAsync());
+            if ("200" != response_content_jobj["code"].ToString())
+            {
+                return null;
+            }
+            return JObject.Parse(AesUtil.Decrypt(response_content_jobj["data"].ToString(), aeskey, ""));
+        }
         #endregion
 
     }

@@ -13,7 +13,6 @@ using Newtonsoft.Json.Linq;
 using System;
 using System.Threading.Tasks;
 using tts.Common;
-using tts.View;
 
 namespace tts.Api
 {

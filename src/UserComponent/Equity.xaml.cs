@@ -24,7 +24,7 @@ namespace tts.UserComponent
         private void Button_Click(object sender, RoutedEventArgs e)
         {
             MainWindow mainWindow = Application.Current.Windows.Cast<Window>().FirstOrDefault(window => window is MainWindow) as MainWindow;
-            mainWindow.CloseEquity();
+            mainWindow.CloseRightsPopup();
         }
     }
 }

@@ -14,7 +14,6 @@ using tts.Utils;
 using tts.Views;
 using tts.UserComponent;
 using tts.UserComponent.ToolsComponent;
-using tts.Views.UserComponent.ToolsComponent;
 
 namespace tts.Views
 {

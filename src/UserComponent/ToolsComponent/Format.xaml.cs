@@ -17,7 +17,6 @@ using System.Windows.Input;
 using tts.Api;
 using tts.Models;
 using tts.Utils;
-using WPFDevelopers.Controls;
 
 namespace tts.UserComponent.ToolsComponent
 {

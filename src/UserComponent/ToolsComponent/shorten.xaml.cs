@@ -14,7 +14,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using tts.Api;
 using tts.Utils;
-using WPFDevelopers.Controls;
 
 namespace tts.UserComponent.ToolsComponent
 {

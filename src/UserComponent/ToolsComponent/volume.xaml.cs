@@ -19,7 +19,6 @@ using System.Windows.Ink;
 using System.Windows.Input;
 using tts.Api;
 using tts.Utils;
-using WPFDevelopers.Controls;
 
 namespace tts.UserComponent.ToolsComponent
 {
