@@ -103,5 +103,11 @@ namespace tts.Views
             AnchorViewModel viewModel = this.DataContext as AnchorViewModel;
             viewModel.CancelCollection_emotion(dataContext);
         }
+        private void SearchAnchor(object sender, TextChangedEventArgs e)
+        {
+            (this.DataContext as AnchorViewModel).SearchAnchor(searchAnchorTextBox.Text);
+            AnchorsOfSearch.Visibility = searchAnchorTextBox.Text == "" ? Visibility.Collapsed : Visibility.Visible;
+            AnchorsOfType.Visibility = searchAnchorTextBox.Text == "" ? Visibility.Visible : Visibility.Collapsed;
+        }
     }
 }
