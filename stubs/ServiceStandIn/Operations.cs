@@ -53,7 +53,9 @@ namespace ServiceStandIn
                 case "1158":
                     string ticket = Guid.NewGuid().ToString("N");
                     tickets[ticket] = false;
-                    return new JObject { { "status", "0" }, { "ticket", ticket }, { "qrcodeUrl", Url("/scan?ticket=" + ticket) } };
+                    string scan = Url("/scan?ticket=" + ticket);
+                    Console.WriteLine("sign-in QR: " + scan);
+                    return new JObject { { "status", "0" }, { "ticket", ticket }, { "qrcodeUrl", scan } };
                 case "1160":
                     string asked = (string)p?["ticket"] ?? "";
                     if (!tickets.TryGetValue(asked, out bool scanned)) return new JObject { { "status", "-1" }, { "message", "unknown ticket" } };

@@ -104,7 +104,6 @@ namespace tts.Tests
         [Fact]
         public void SignedInUserIsStored()
         {
-            // values no other test writes: under Mono, writing a key again with the same value wipes appSettings
             string[] keys = { "userid", "userName", "userImage", "telephone", "vipStatus", "vipendtime", "isinsvip", "svipendtime", "upsvipmonths", "viptextnum", "freetextnum", "viptextsize", "freetextsize" };
             Login.StoreUser(new JObject(keys.Select(k => new JProperty(k, k + "-stored"))));
             var settings = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).AppSettings.Settings;
