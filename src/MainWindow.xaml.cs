@@ -758,6 +758,7 @@ namespace tts
         /// </summary>
         public void ShowSetPopup()
         {
+            leftPopup.IsOpen = false;
             adornerLayer.Add(adornerSet);
         }
 

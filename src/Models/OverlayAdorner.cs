@@ -32,5 +32,13 @@ namespace tts.Models
             view.Arrange(new Rect(finalSize));
             return finalSize;
         }
+
+        /// <summary>
+        /// 透明填充整个区域，使弹出层挡住下面的点击
+        /// </summary>
+        protected override void OnRender(DrawingContext drawingContext)
+        {
+            drawingContext.DrawRectangle(Brushes.Transparent, null, new Rect(RenderSize));
+        }
     }
 }

@@ -178,7 +178,7 @@ namespace tts.UserComponent.ToolsComponent
             {
                 // The duration is truncated to whole seconds, so a 59.8 s voice counts as 59 in
                 // musicSeconds.
-                using (var audioFile = new NAudio.Wave.AudioFileReader(SelectAudioUrl))
+                using (var audioFile = new NAudio.Wave.MediaFoundationReader(SelectAudioUrl))
                 {
                     TotalTime = (int)audioFile.TotalTime.TotalSeconds;
                 }

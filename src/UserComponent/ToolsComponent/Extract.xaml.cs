@@ -88,8 +88,8 @@ namespace tts.UserComponent.ToolsComponent
 
             JObject param = new JObject();
             param.Add("channels",sd);
-            param.Add("samplingRate",bt);
-            param.Add("bitRate",cy);
+            param.Add("samplingRate",cy);
+            param.Add("bitRate",bt);
             param.Add("mp3url",SelectAudioUrl);
             param.Add("workType",2);
 

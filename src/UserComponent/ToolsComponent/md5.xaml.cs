@@ -102,6 +102,10 @@ namespace tts.UserComponent.ToolsComponent
                 {
                     DownloadSave(resultDatas["resUrl"].ToString(), "mp4", OneAudio.Text + "_md5修改");
                 }
+                else
+                {
+                    _mainWindow.CloseLoading();
+                }
             }
         }
         private async void DownloadSave(string url, string type, string title)

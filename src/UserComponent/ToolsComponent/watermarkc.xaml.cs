@@ -97,6 +97,7 @@ namespace tts.UserComponent.ToolsComponent
                 // A response without a code is treated as a failed parse.
                 if (!resultDatas.ContainsKey("code"))
                 {
+                    _mainWindow.CloseLoading();
                     System.Windows.MessageBox.Show("解析失败");
                     return;
                 }
