@@ -1,3 +1,4 @@
+// Part of the service stand-in (stubs/ServiceStandIn), which stands in for the vendor's remote service: its operations.
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
@@ -13,6 +14,8 @@ namespace ServiceStandIn
     public partial class Service
     {
         static readonly string[] WorkKeys = { "title", "text", "url", "anchorId", "anchorName", "speed", "type" };
+        const int FreeCharacters = 20000;
+        readonly Dictionary<string, int> synthesized = new Dictionary<string, int>();
         readonly Dictionary<string, bool> tickets = new Dictionary<string, bool>();
         readonly Dictionary<string, List<JObject>> bills = new Dictionary<string, List<JObject>>();
         readonly Dictionary<string, List<JObject>> works = new Dictionary<string, List<JObject>>();
@@ -49,7 +52,7 @@ namespace ServiceStandIn
                     if (!link.Success) return new JObject { { "code", 400 }, { "message", "no link found in the text" } };
                     string desc = text.Remove(link.Index, link.Length).Trim();
                     return new JObject { { "code", 200 }, { "data", new JObject {
-                        { "url", Url("/render?text=" + Uri.EscapeDataString(link.Value)) }, { "desc", desc == "" ? link.Groups[1].Value : desc } } } };
+                        { "url", link.Value }, { "desc", desc == "" ? link.Groups[1].Value : desc } } } };
                 case "1158":
                     string ticket = Guid.NewGuid().ToString("N");
                     tickets[ticket] = false;
@@ -84,11 +87,21 @@ namespace ServiceStandIn
                 case "1012":
                     string text = (string)p["text"] ?? "";
                     JArray pieces = new JArray();
-                    for (int i = 0; i < text.Length; i += 300) pieces.Add(text.Substring(i, Math.Min(300, text.Length - i)));
+                    for (int i = 0, end; i < text.Length; i = end)
+                    {
+                        end = Math.Min(i + 300, text.Length);
+                        int open = text.LastIndexOf('[', end - 1, end - i);
+                        if (open > i && text.IndexOf(']', open) >= end) end = open;
+                        pieces.Add(text.Substring(i, end - i));
+                    }
                     return new JObject { { "taskId", NewId() }, { "totalFrames", pieces.Count }, { "serverUri", pieces } };
                 case "1014":
                     double.TryParse((string)p["speed"], out double speed);
-                    byte[] wav = Audio.Render((string)p["text"] ?? "", speed);
+                    byte[] wav = Audio.Render((string)p["text"] ?? "", speed, (string)p["anchor"] ?? "", out int characters);
+                    string user = (string)request["base"]?["userid"] ?? "";
+                    synthesized.TryGetValue(user, out int used);
+                    if (used + characters > FreeCharacters) throw new Refused("免费字符已用完（" + used + " / " + FreeCharacters + "），请购买字符包");
+                    synthesized[user] = used + characters;
                     return new JObject { { "ossMp3Url", Store("synth/" + (string)p["taskId"] + "/" + (string)p["currentFrame"] + ".wav", wav) } };
                 case "1017":
                     string task = (string)p["taskId"];
@@ -96,7 +109,9 @@ namespace ServiceStandIn
                     return new JObject { { "intactOssUrl", Store("synth/" + task + "/all.wav", Audio.Join(frames)) } };
                 case "1005":
                     string mp3url = (string)p["mp3url"];
-                    byte[] result = (int?)p["workType"] == 7 ? Audio.Join(new[] { Stored(mp3url), Stored((string)p["bgmurl"]) }) : Stored(mp3url).ToArray();
+                    int? workType = (int?)p["workType"];
+                    byte[] bgm = workType == 6 || workType == 7 ? Stored((string)p["bgmurl"]) : null;
+                    byte[] result = Audio.Edit(p, Stored(mp3url), bgm) ?? (workType == 7 ? Audio.Join(new[] { Stored(mp3url), bgm }) : Stored(mp3url).ToArray());
                     return new JObject { { "mp3Url", Store("tools/" + NewId() + Extension(mp3url), result) } };
                 case "1010":
                     string reqUrl = (string)p["reqUrl"];
@@ -141,9 +156,10 @@ namespace ServiceStandIn
         JObject User(string seed)
         {
             string id = Hash("user" + seed);
+            synthesized.TryGetValue(id, out int used);
             return new JObject { { "userid", id }, { "userName", "用户" + id.Substring(0, 6) }, { "userImage", Url("/icon?text=" + id) }, { "telephone", "" },
                 { "vipStatus", "0" }, { "vipendtime", "" }, { "isinsvip", "0" }, { "svipendtime", "" }, { "upsvipmonths", "0" },
-                { "viptextnum", "0" }, { "freetextnum", "0" }, { "viptextsize", "0" }, { "freetextsize", "0" } };
+                { "viptextnum", "0" }, { "freetextnum", used.ToString() }, { "viptextsize", "0" }, { "freetextsize", FreeCharacters.ToString() } };
         }
 
         List<JObject> Bills(string user)

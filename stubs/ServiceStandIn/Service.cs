@@ -1,6 +1,7 @@
 // Stand-in for the vendor's remote service (speech renderer, sign-in, billing, ads and object store) that the
 // program talks to through its appSettings addresses. It keeps everything in memory and computes every reply
-// from the request; catalogues come from catalog.json. Billing always answers unpaid, and no user is ever VIP.
+// from the request; catalogues come from catalog.json. Billing always answers unpaid, and no user is ever VIP:
+// each user has a free allowance of synthesized characters.
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
@@ -93,7 +94,7 @@ namespace ServiceStandIn
                 if (files.TryGetValue(path, out byte[] file)) Reply(ctx, 200, type, file);
                 else Reply(ctx, 404, "text/plain", "not found");
             }
-            else if (path == "/render") Reply(ctx, 200, "audio/wav", Audio.Render(Query(raw, "text"), 0));
+            else if (path == "/render") Reply(ctx, 200, "audio/wav", Audio.Render(Query(raw, "text"), 0, "", out _));
             else if (path == "/icon") Reply(ctx, 200, "image/bmp", Audio.Icon(Query(raw, "text")));
             else if (path == "/scan") Reply(ctx, 200, "text/plain", Scan(Query(raw, "ticket")));
             else if (path == "/pay") Reply(ctx, 200, "text/plain", "order " + Query(raw, "tradeNo") + ": unpaid");

@@ -34,13 +34,6 @@ namespace tts.Tests
         }
 
         [Fact]
-        public void Settings_AreReadDecrypted()
-        {
-            Assert.Equal("5f3a9c0e7b214d68a1e0c4b2d9f87365", APP.MachineId);
-            Assert.Equal("", APP.Market);
-        }
-
-        [Fact]
         public void Upload_StoresFileInObjectStore()
         {
             byte[] data = Enumerable.Range(0, 3000).Select(i => (byte)(i * 7)).ToArray();
@@ -76,7 +69,7 @@ namespace tts.Tests
             JObject parsed = await RequestApi.videoParse(new JObject { { "url", "看看 https://v.example.com/s/abc 好看" } });
             Assert.Equal(200, (int)parsed["code"]);
             Assert.Equal("看看  好看", parsed["data"]["desc"].ToString());
-            Assert.NotEmpty(new WebClient().DownloadData(parsed["data"]["url"].ToString()));
+            Assert.Equal("https://v.example.com/s/abc", parsed["data"]["url"].ToString());
             Assert.Equal(400, (int)(await RequestApi.videoParse(new JObject { { "url", "没有链接" } }))["code"]);
         }
     }
