@@ -111,7 +111,8 @@ namespace ServiceStandIn
                     string mp3url = (string)p["mp3url"];
                     int? workType = (int?)p["workType"];
                     byte[] bgm = workType == 6 || workType == 7 ? Stored((string)p["bgmurl"]) : null;
-                    byte[] result = Audio.Edit(p, Stored(mp3url), bgm) ?? (workType == 7 ? Audio.Join(new[] { Stored(mp3url), bgm }) : Stored(mp3url).ToArray());
+                    byte[] file = Stored(mp3url);
+                    byte[] result = Audio.Edit(p, file, bgm) ?? (workType == 7 ? Audio.Join(new[] { file, bgm }) : file);
                     return new JObject { { "mp3Url", Store("tools/" + NewId() + Extension(mp3url), result) } };
                 case "1010":
                     string reqUrl = (string)p["reqUrl"];
