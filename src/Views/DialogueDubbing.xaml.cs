@@ -388,7 +388,7 @@ namespace tts.Views
         /// count, e.g. 4 lines send 3 and 4, with the same fixed advance block the synth calls use.
         /// Returns an empty string on a null response.
         /// </summary>
-        private async Task<string> getIntactUrl(int totalFrames, string taskId)
+        internal static async Task<string> getIntactUrl(int totalFrames, string taskId)
         {
             JObject advance = new JObject();
             advance.Add("afterTextTime", "");
@@ -466,7 +466,7 @@ namespace tts.Views
         /// saved on that line rather than the page's current settings; frame numbers are sent as
         /// strings.
         /// </summary>
-        private async Task<bool> Synth_out(string currentFrame, string totalFrame, string taskId, DialogueAnchor dialogueAnchor)
+        internal static async Task<bool> Synth_out(string currentFrame, string totalFrame, string taskId, DialogueAnchor dialogueAnchor)
         {
             JObject advance = new JObject();
             advance.Add("afterTextTime", "");
@@ -508,7 +508,7 @@ namespace tts.Views
         /// Counts active output endpoints through Core Audio; with none it shows a message and
         /// returns false, so callers skip playback.
         /// </summary>
-        public bool CheckAudioDevice()
+        public static bool CheckAudioDevice()
         {
             NAudio.CoreAudioApi.MMDeviceEnumerator CoreAudio = new NAudio.CoreAudioApi.MMDeviceEnumerator();
             NAudio.CoreAudioApi.MMDeviceCollection HardwareManage = CoreAudio.EnumerateAudioEndPoints(NAudio.CoreAudioApi.DataFlow.Render, NAudio.CoreAudioApi.DeviceState.Active);

@@ -165,7 +165,7 @@ namespace tts.Views
 
         private async void PrePlay(object sender, RoutedEventArgs e)
         {
-            if (!CheckText() || !CheckAudioDevice())
+            if (!CheckText() || !DialogueDubbing.CheckAudioDevice())
             {
                 return;
             }
@@ -233,7 +233,7 @@ namespace tts.Views
         }
 
         /// <summary>
-        /// 逐帧合成后拼接，返回完整音频地址；失败返回 ""
+        /// 用当前主播和语速逐帧合成（与对话配音导出一句相同）后拼接，返回完整音频地址；失败返回 ""
         /// </summary>
         private async Task<string> SynthText()
         {
@@ -244,88 +244,14 @@ namespace tts.Views
             }
             for (var i = 0; i < splitData.totalFrames; i++)
             {
-                if (!await Synth(i, splitData))
+                DialogueAnchor frame = new DialogueAnchor { text = splitData.textArray[i], speed = Convert.ToInt32(speechSpeed.Value).ToString(), anchorModel = anchorModel };
+                if (!await DialogueDubbing.Synth_out(i.ToString(), splitData.totalFrames.ToString(), splitData.taskId, frame))
                 {
                     return "";
                 }
             }
-            splitData.intactUrl = await getIntactUrl(splitData.totalFrames, splitData.taskId);
+            splitData.intactUrl = await DialogueDubbing.getIntactUrl(splitData.totalFrames, splitData.taskId);
             return splitData.intactUrl;
-        }
-
-        private JObject Advance()
-        {
-            JObject advance = new JObject();
-            advance.Add("afterTextTime", "");
-            advance.Add("beforeTextTime", "");
-            advance.Add("loopTime", "-1");
-            advance.Add("musicEndTime", -1);
-            advance.Add("musicStartTime", 0);
-            advance.Add("musicVolumeRatio", "1");
-            advance.Add("textInterval", "1");
-            advance.Add("textVolumeRatio", "1");
-            return advance;
-        }
-
-        /// <summary>
-        /// 用当前主播和语速合成第 currentFrame 帧，地址存入 urlArray
-        /// </summary>
-        private async Task<bool> Synth(int currentFrame, SplitDataModel splitData)
-        {
-            JObject param = new JObject();
-            param.Add("advance", Advance());
-            param.Add("anchor", anchorModel.id);
-            param.Add("anchorVolume", 100);
-            param.Add("speed", Convert.ToInt32(speechSpeed.Value));
-            param.Add("bgMusic", "");
-            param.Add("gender", "");
-            param.Add("isEmotion", anchorModel.isEmotion == "0" ? 0 : 1);
-            param.Add("degree", anchorModel.isEmotion == "0" ? "" : anchorModel.degree);
-            param.Add("style", anchorModel.isEmotion == "0" ? "" : anchorModel.style);
-            param.Add("currentFrame", currentFrame);
-            param.Add("totalFrame", splitData.totalFrames);
-            param.Add("text", splitData.textArray[currentFrame]);
-            param.Add("taskId", splitData.taskId);
-            JObject result = await RequestApi.Synth(param);
-            if (result == null)
-            {
-                return false;
-            }
-            if (result.ContainsKey("code") && "200" != result["code"].ToString())
-            {
-                MessageBox.Show(result["message"].ToString());
-                return false;
-            }
-            splitData.urlArray[currentFrame] = result["ossMp3Url"].ToString();
-            return true;
-        }
-
-        private async Task<string> getIntactUrl(int totalFrames, string taskId)
-        {
-            JObject param = new JObject();
-            param.Add("advance", Advance());
-            param.Add("currentFrame", totalFrames - 1);
-            param.Add("totalFrame", totalFrames);
-            param.Add("taskId", taskId);
-            JObject result = await RequestApi.ConnectAudio(param);
-            if (result == null)
-            {
-                MessageBox.Show("获取完整音频失败，请重试！");
-                return "";
-            }
-            return result["intactOssUrl"].ToString();
-        }
-
-        private bool CheckAudioDevice()
-        {
-            NAudio.CoreAudioApi.MMDeviceEnumerator CoreAudio = new NAudio.CoreAudioApi.MMDeviceEnumerator();
-            NAudio.CoreAudioApi.MMDeviceCollection HardwareManage = CoreAudio.EnumerateAudioEndPoints(NAudio.CoreAudioApi.DataFlow.Render, NAudio.CoreAudioApi.DeviceState.Active);
-            if (HardwareManage.Count > 0)
-            {
-                return true;
-            }
-            MessageBox.Show("系统暂无可用音频设备导致本次播放失败，建议检查耳机等设备是否接入、检查声卡驱动、重启客户端或重启电脑");
-            return false;
         }
 
         /// <summary>
