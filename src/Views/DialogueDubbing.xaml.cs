@@ -249,25 +249,41 @@ namespace tts.Views
             string taskId = splitText["taskId"].ToString();
             return taskId;
         }
-        private async void AddDialogueAnchor(object sender, RoutedEventArgs e)
+        /// <summary>
+        /// Checks run in order: login, non-empty input, SVIP-only voice, then length limits
+        /// over textCount characters already taken plus the new text. The text page passes 0.
+        /// </summary>
+        internal static bool CheckText(MainWindow mainWindow, string text, int textCount, AnchorModel anchorModel, Popup showSvipSavePopup)
         {
-            // Checks run in order: login, non-empty input, SVIP-only voice, then length limits
-            // over existing lines plus the new text.
             if (UserInfo.GetSettingString("userid") == null || UserInfo.GetSettingString("userid") == "")
             {
-                _mainWindow.ShowLoginPopup(null, null);
-                return;
+                mainWindow.ShowLoginPopup(null, null);
+                return false;
             }
-            if ("" == text.Text)
+            if ("" == text)
             {
                 MessageBox.Show("请输入配音内容");
-                return;
+                return false;
             }
             if (anchorModel.issvip == "1" && UserInfo.GetSettingString("isinsvip") != "1")
             {
                 showSvipSavePopup.IsOpen = true;
-                return;
+                return false;
             }
+            if (UserInfo.GetSettingString("isinsvip") != "1" && textCount + text.Length > 5000)
+            {
+                MessageBox.Show("非超级会员限制5000字");
+                return false;
+            }
+            if (textCount + text.Length > 10000)
+            {
+                MessageBox.Show("超级会员限制10000字");
+                return false;
+            }
+            return true;
+        }
+        private async void AddDialogueAnchor(object sender, RoutedEventArgs e)
+        {
             // Existing lines are counted after filtering and the new text before. Example: lines
             // of 3000 and 1500 plus 600 new gives 5100, refused for non-SVIP users; 10000 is the
             // cap for everyone.
@@ -276,14 +292,8 @@ namespace tts.Views
             {
                 textCount += dialogueAnchors[i].text.Length;
             }
-            if (UserInfo.GetSettingString("isinsvip") != "1" && textCount + text.Text.Length > 5000)
+            if (!CheckText(_mainWindow, text.Text, textCount, anchorModel, showSvipSavePopup))
             {
-                MessageBox.Show("非超级会员限制5000字");
-                return;
-            }
-            if (textCount + text.Text.Length > 10000)
-            {
-                MessageBox.Show("超级会员限制10000字");
                 return;
             }
 

@@ -130,42 +130,9 @@ namespace tts.Views
             _mainWindow.ShowVipPopup_Svip();
         }
 
-        /// <summary>
-        /// 与对话配音添加一句时相同的检查：登录、非空、超级会员主播、字数
-        /// </summary>
-        private bool CheckText()
-        {
-            if (UserInfo.GetSettingString("userid") == null || UserInfo.GetSettingString("userid") == "")
-            {
-                _mainWindow.ShowLoginPopup(null, null);
-                return false;
-            }
-            if ("" == text.Text)
-            {
-                MessageBox.Show("请输入配音内容");
-                return false;
-            }
-            if (anchorModel.issvip == "1" && UserInfo.GetSettingString("isinsvip") != "1")
-            {
-                showSvipSavePopup.IsOpen = true;
-                return false;
-            }
-            if (UserInfo.GetSettingString("isinsvip") != "1" && text.Text.Length > 5000)
-            {
-                MessageBox.Show("非超级会员限制5000字");
-                return false;
-            }
-            if (text.Text.Length > 10000)
-            {
-                MessageBox.Show("超级会员限制10000字");
-                return false;
-            }
-            return true;
-        }
-
         private async void PrePlay(object sender, RoutedEventArgs e)
         {
-            if (!CheckText() || !DialogueDubbing.CheckAudioDevice())
+            if (!DialogueDubbing.CheckText(_mainWindow, text.Text, 0, anchorModel, showSvipSavePopup) || !DialogueDubbing.CheckAudioDevice())
             {
                 return;
             }
@@ -199,7 +166,7 @@ namespace tts.Views
         /// </summary>
         private async void ShowSynth(object sender, RoutedEventArgs e)
         {
-            if (!CheckText())
+            if (!DialogueDubbing.CheckText(_mainWindow, text.Text, 0, anchorModel, showSvipSavePopup))
             {
                 return;
             }
