@@ -41,7 +41,7 @@ namespace ServiceStandIn
                 case "1124": return new JObject { { "product", catalog["textPackages"] } };
                 case "1084": return new JObject { { "anchors", Absolute(catalog["liveAnchors"]) } };
                 case "1057":
-                    int n = ((string)p?["telephone"] + DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 60).Aggregate(17, (h, c) => h * 31 + c) & 0x7fffffff;
+                    int n = Number((string)p?["telephone"] + DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 60);
                     return new JObject { { "status", "0" }, { "authcode", (n % 1000000).ToString("D6") } };
                 case "1087": return new JObject { { "status", "0" }, { "noncestr", NewId() } };
                 case "1088":
@@ -71,10 +71,10 @@ namespace ServiceStandIn
                     JToken product = catalog["products"].Concat(catalog["textPackages"]).FirstOrDefault(x => (string)x["productId"] == (string)p?["productId"]);
                     if (product == null) return Fail("unknown product");
                     string tradeNo = NewId();
-                    Bills(user).Add(new JObject { { "tradeNo", tradeNo }, { "title", product["title"] }, { "price", product["promotionPrice"] }, { "time", Now() }, { "payStatus", "0" } });
+                    Of(bills, user).Add(new JObject { { "tradeNo", tradeNo }, { "title", product["title"] }, { "price", product["promotionPrice"] }, { "time", Now() }, { "payStatus", "0" } });
                     return new JObject { { "status", "0" }, { "tradeNo", tradeNo }, { "codeUrl", Url("/pay?tradeNo=" + tradeNo) } };
                 case "1042": return new JObject { { "status", "0" }, { "tradeNo", p?["tradeNo"] }, { "payStatus", "0" } };
-                case "1030": return new JObject { { "status", "0" }, { "bills", new JArray(Bills(user)) } };
+                case "1030": return new JObject { { "status", "0" }, { "bills", new JArray(Of(bills, user)) } };
                 default: return Fail("unknown operation");
             }
         }
@@ -127,8 +127,7 @@ namespace ServiceStandIn
             JToken p = request["param"] as JObject ?? new JObject();
             string user = (string)request["base"]?["userid"];
             if (string.IsNullOrEmpty(user)) return Fail("not signed in");
-            if (!works.ContainsKey(user)) works[user] = new List<JObject>();
-            List<JObject> list = works[user];
+            List<JObject> list = Of(works, user);
             switch (code)
             {
                 case "2001":
@@ -163,10 +162,13 @@ namespace ServiceStandIn
                 { "viptextnum", "0" }, { "freetextnum", used.ToString() }, { "viptextsize", "0" }, { "freetextsize", FreeCharacters.ToString() } };
         }
 
-        List<JObject> Bills(string user)
+        /// <summary>
+        /// The user's list (bills or works), made empty on first use.
+        /// </summary>
+        static List<JObject> Of(Dictionary<string, List<JObject>> lists, string user)
         {
-            if (!bills.ContainsKey(user)) bills[user] = new List<JObject>();
-            return bills[user];
+            if (!lists.ContainsKey(user)) lists[user] = new List<JObject>();
+            return lists[user];
         }
 
         /// <summary>
@@ -182,7 +184,9 @@ namespace ServiceStandIn
 
         static JObject Fail(string message) => new JObject { { "status", "1" }, { "message", message } };
 
-        static string Hash(string text) => (text.Aggregate(17, (h, c) => h * 31 + c) & 0x7fffffff).ToString("x8") + text.Length.ToString("x4");
+        static int Number(string text) => text.Aggregate(17, (h, c) => h * 31 + c) & 0x7fffffff;
+
+        static string Hash(string text) => Number(text).ToString("x8") + text.Length.ToString("x4");
 
         static string Extension(string url) => System.IO.Path.GetExtension(new Uri(url).AbsolutePath);
     }
