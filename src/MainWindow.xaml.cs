@@ -665,7 +665,7 @@ namespace tts
                     break;
                 case "6":
                     Menu6.IsChecked = true;
-                    frame.NavigationService.Navigate(new Views.VideoTools());
+                    frame.NavigationService.Navigate(videoTools);
                     break;
                 case "7":
                     Menu7.IsChecked = true;

@@ -53,6 +53,8 @@ namespace tts.Api
             var content = new StringContent(AesUtil.Encrypt(plaintext, "winp"+cenc+ aeskey, ""), Encoding.UTF8, "application/json");
             HttpResponseMessage response = await client.PostAsync(requestUrl, content);
             var response_content = response.Content.ReadAsStringAsync().Result;
+            response.Dispose();
+            client.Dispose();
             JObject response_content_jobj = JObject.Parse(response_content);// 解析成JSON对象
             if (response_content_jobj.ContainsKey("code"))
             {
@@ -114,6 +116,8 @@ namespace tts.Api
             Console.WriteLine("aaaaa+" + cmd + "+" + requestUrl + "+" + content);
             HttpResponseMessage response = await client.PostAsync(requestUrl, content);
             var response_content = response.Content.ReadAsStringAsync().Result;
+            response.Dispose();
+            client.Dispose();
             string response_bak = DesUtil.Decrypt(response_content, requestUrl.Replace("c=", "|").Split('|')[1].Split('&')[0] + aeskey);
 
             
@@ -138,6 +142,8 @@ namespace tts.Api
             var content = new StringContent(DesUtil.Encrypt(plaintext, aeskey), Encoding.UTF8, "application/json");
             HttpResponseMessage response = await client.PostAsync(requestUrl, content);
             var response_content = response.Content.ReadAsStringAsync().Result;
+            response.Dispose();
+            client.Dispose();
             JObject response_content_jobj = JObject.Parse(response_content);// 解析成JSON对象
             JObject response_content_jobj_jiemi = (JObject)JsonConvert.DeserializeObject(DesUtil.Decrypt(response_content_jobj["data"].ToString(), aeskey));//获取data数据
             return response_content_jobj_jiemi;
@@ -160,6 +166,8 @@ namespace tts.Api
             var content = new StringContent(plaintext, Encoding.UTF8, "application/json");
             HttpResponseMessage response = await client.PostAsync(requestUrl, content);
             var response_content = response.Content.ReadAsStringAsync().Result;
+            response.Dispose();
+            client.Dispose();
             JObject response_content_jobj = JObject.Parse(response_content);// 解析成JSON对象
             var message = response_content_jobj["message"].ToString();
 
@@ -188,6 +196,8 @@ namespace tts.Api
             var content = new StringContent(DesUtil.Encrypt(plaintext, requestUrl.Replace("c=", "|").Split('|')[1].Split('&')[0] + aeskey), Encoding.UTF8, "text/html");
             HttpResponseMessage response = await client.PostAsync(requestUrl, content);
             var response_content = response.Content.ReadAsStringAsync().Result;
+            response.Dispose();
+            client.Dispose();
             string response_bak = DesUtil.Decrypt(response_content, requestUrl.Replace("c=", "|").Split('|')[1].Split('&')[0] + aeskey);
             return (JObject)JsonConvert.DeserializeObject(response_bak);
         }
@@ -212,6 +222,8 @@ namespace tts.Api
             var content = new StringContent(AesUtil.Encrypt(plaintext, aeskey, ""), Encoding.UTF8, "application/json");
             HttpResponseMessage response = await client.PostAsync(requestUrl, content);
             JObject response_content_jobj = JObject.Parse(await response.Content.ReadAsStringAsync());
+            response.Dispose();
+            client.Dispose();
             if ("200" != response_content_jobj["code"].ToString())
             {
                 return null;

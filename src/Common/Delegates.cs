@@ -13,7 +13,7 @@ namespace tts.Common
         public static BackgroundMusicModel Send
         {
             get { return templateContent; }
-            set { templateContent = value; Get(templateContent); }
+            set { templateContent = value; Get?.Invoke(templateContent); }
         }
     }
     public class Delegate_BackgroundMusic_
@@ -26,7 +26,7 @@ namespace tts.Common
         public static BackgroundMusicModel Send
         {
             get { return templateContent; }
-            set { templateContent = value; Get(templateContent); }
+            set { templateContent = value; Get?.Invoke(templateContent); }
         }
     }
     public class Delegate_DubbingAnchor
@@ -39,7 +39,7 @@ namespace tts.Common
         public static DubbingAnchorModel Send 
         {
             get { return templateContent; }
-            set { templateContent = value; Get(templateContent); }
+            set { templateContent = value; Get?.Invoke(templateContent); }
         }
     }
     public class Delegate_DubbingAnchorSample
@@ -52,7 +52,7 @@ namespace tts.Common
         public static DubbingAnchorSampleModel Send 
         {
             get { return templateContent; }
-            set { templateContent = value; Get(templateContent); }
+            set { templateContent = value; Get?.Invoke(templateContent); }
         }
     }
     public class Delegate_TransferData
@@ -65,7 +65,7 @@ namespace tts.Common
         public static TransferData Send 
         {
             get { return templateContent; }
-            set { templateContent = value; Get(templateContent); }
+            set { templateContent = value; Get?.Invoke(templateContent); }
         }
     }
 
@@ -78,7 +78,7 @@ namespace tts.Common
         public static string Send
         {
             get { return templateContent; }
-            set { templateContent = value; Get(templateContent); }
+            set { templateContent = value; Get?.Invoke(templateContent); }
         }
     }
     public class Delegate_DialoguePlayStopped
@@ -90,7 +90,7 @@ namespace tts.Common
         public static string Send
         {
             get { return templateContent; }
-            set { templateContent = value; Get(templateContent); }
+            set { templateContent = value; Get?.Invoke(templateContent); }
         }
     }
     public class Delegate_PlayStopped
@@ -102,7 +102,7 @@ namespace tts.Common
         public static string Send
         {
             get { return templateContent; }
-            set { templateContent = value; Get(templateContent); }
+            set { templateContent = value; Get?.Invoke(templateContent); }
         }
     }
     public class Delegate_WorksPlayStopped
@@ -114,7 +114,7 @@ namespace tts.Common
         public static string Send
         {
             get { return templateContent; }
-            set { templateContent = value; Get(templateContent); }
+            set { templateContent = value; Get?.Invoke(templateContent); }
         }
     }
 
@@ -127,7 +127,7 @@ namespace tts.Common
         public static string Send
         {
             get { return templateContent; }
-            set { templateContent = value; Get(templateContent); }
+            set { templateContent = value; Get?.Invoke(templateContent); }
         }
     }
 
@@ -141,7 +141,7 @@ namespace tts.Common
         public static Edit_Anchor Send
         {
             get { return edit_Anchor; }
-            set { edit_Anchor = value; Get(edit_Anchor); }
+            set { edit_Anchor = value; Get?.Invoke(edit_Anchor); }
         }
     }
 

@@ -57,6 +57,10 @@ namespace tts.Utils
                     MessageBox.Show("下载出错，请重新合成！");
                     return;
                 }
+                finally
+                {
+                    wc.Dispose();
+                }
                 MessageBox.Show("作品下载完成", "");
             }
         }

@@ -20,7 +20,7 @@ namespace tts.Utils
             var file = "";
             if (File.Exists(str))
             {
-                var stream = new FileStream(str, FileMode.Open);
+                var stream = new FileStream(str, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 try
                 {
                     XWPFDocument document = new XWPFDocument(stream);

@@ -134,6 +134,8 @@ namespace tts.Utils
                 CollectionModel model = new CollectionModel(type,anchorId,name);
                 collectionModels.Add(model);
             }
+            reader.Dispose();
+            command.Dispose();
             return collectionModels;
         }
 
@@ -152,6 +154,8 @@ namespace tts.Utils
                 CollectionModel model = new CollectionModel(type, anchorId, name);
                 collectionModels.Add(model);
             }
+            reader.Dispose();
+            command.Dispose();
             return collectionModels;
         }
 

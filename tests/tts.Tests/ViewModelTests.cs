@@ -128,6 +128,16 @@ namespace tts.Tests
             doc.CreateParagraph().CreateRun().SetText("第二段");
             using (var stream = File.Create(path)) doc.Write(stream);
             Assert.Equal("第一段<br>&nbsp&nbsp第二段<br>&nbsp&nbsp", ReadDocxUtil.ReadFileContentDoc(path));
+            // a document that a word processor holds open is still read
+            using (new FileStream(path, FileMode.Open, FileAccess.ReadWrite, FileShare.Read))
+                Assert.StartsWith("第一段", ReadDocxUtil.ReadFileContentDoc(path));
+        }
+
+        [Fact]
+        public void PlaybackStoppedIsSentWithNoPageListening()
+        {
+            Delegate_PlayStopped.Send = "http://127.0.0.1/a.wav";
+            Assert.Equal("http://127.0.0.1/a.wav", Delegate_PlayStopped.Send);
         }
     }
 }
