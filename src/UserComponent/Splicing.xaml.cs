@@ -46,7 +46,11 @@ namespace tts.UserComponent
             {
                 return UpdateFile.UpdateSingleType("mp3");
             });
-            if (MyDictionary["FileName"] != "FileNameIsNo")
+            if (MyDictionary == null)
+            {
+                MessageBox.Show("上传失败");
+            }
+            else if (MyDictionary["FileName"] != "FileNameIsNo")
             {
                 SelectAudioUrl = MyDictionary["FileUrl"];
                 OneAudio.Text = MyDictionary["FileName"];
@@ -72,7 +76,11 @@ namespace tts.UserComponent
             {
                 return UpdateFile.UpdateSingleType("mp3");
             });
-            if (MyDictionary["FileName"] != "FileNameIsNo")
+            if (MyDictionary == null)
+            {
+                MessageBox.Show("上传失败");
+            }
+            else if (MyDictionary["FileName"] != "FileNameIsNo")
             {
                 SelectAudioUrl2 = MyDictionary["FileUrl"];
                 TwoAudio.Text = MyDictionary["FileName"];

@@ -31,7 +31,11 @@ namespace tts.Utils
                 string urlIN = openFileDialog.FileName;
                 string name = urlIN.Substring(urlIN.LastIndexOf("\\") + 1);
                 DateTime dateTime = DateTime.Now;
-                Uri objString = AliyunOssUtil.upload("web2/"+Type1+"/"+ dateTime.Year + "/"+ dateTime.Month + "/"+ dateTime.Day + "/"+Common.APP.UserId + DateTimeOffset.Now.UtcDateTime.Second +"."+Type, urlIN);
+                Uri objString = AliyunOssUtil.upload("web2/"+Type1+"/"+ dateTime.Year + "/"+ dateTime.Month + "/"+ dateTime.Day + "/"+Common.APP.UserId + DateTimeOffset.Now.ToUnixTimeMilliseconds() +"."+Type, urlIN);
+                if (objString == null)
+                {
+                    return null;
+                }
                 map.Add("FileName", name.Split('.')[0]);
                 map.Add("FileUrl", objString.ToString());
                 return map;

@@ -111,9 +111,14 @@ namespace tts.Views
             DateTime dt = DateTime.Now;
             Uri uri = null;
             // The key is built from year, month and day without zero padding, then the user id and
-            // the UTC second (0–59). The upload runs off the UI thread, and execution returns to
-            // it before Send is set.
-            await Task.Run(() => uri = AliyunOssUtil.upload("web2/music/" + dt.Year + "/" + dt.Month + "/" + dt.Day + "/" + Common.APP.UserId + DateTimeOffset.Now.ToUniversalTime().Second + ".mp3", path));
+            // the Unix time in milliseconds. The upload runs off the UI thread, and execution returns
+            // to it before Send is set.
+            await Task.Run(() => uri = AliyunOssUtil.upload("web2/music/" + dt.Year + "/" + dt.Month + "/" + dt.Day + "/" + Common.APP.UserId + DateTimeOffset.Now.ToUnixTimeMilliseconds() + ".mp3", path));
+            if (uri == null)
+            {
+                MessageBox.Show("上传失败");
+                return;
+            }
             Delegate_BackgroundMusic.Send = new BackgroundMusicModel("", musicName, uri.ToString());
         }
 

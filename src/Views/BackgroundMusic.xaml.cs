@@ -124,13 +124,18 @@ namespace tts.Views
             await Task.Run(() =>
             {
                 // The key groups uploads by year, month and day without zero padding. It ends with
-                // Common.APP.UserId followed by the current UTC second, 0 to 59, so user 42 at
-                // second 7 gives 427.mp3.
-                string ossPath = "web2/music/" + dt.Year + "/" + dt.Month + "/" + dt.Day + "/" + Common.APP.UserId + DateTimeOffset.Now.ToUniversalTime().Second + ".mp3";
+                // Common.APP.UserId followed by the current Unix time in milliseconds, 13 digits, so
+                // user 42 at 1766000000123 gives 421766000000123.mp3.
+                string ossPath = "web2/music/" + dt.Year + "/" + dt.Month + "/" + dt.Day + "/" + Common.APP.UserId + DateTimeOffset.Now.ToUnixTimeMilliseconds() + ".mp3";
                 // The upload runs off the UI thread. uri is read only after the await, back on the
                 // calling context, when Send is assigned.
                 uri = AliyunOssUtil.upload(ossPath, sFilePath);
             });
+            if (uri == null)
+            {
+                MessageBox.Show("上传失败");
+                return;
+            }
             //广播背景音乐
             Delegate_BackgroundMusic.Send = new BackgroundMusicModel("", name, uri.ToString());
         }

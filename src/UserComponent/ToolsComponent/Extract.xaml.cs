@@ -164,7 +164,11 @@ namespace tts.UserComponent.ToolsComponent
                 myDictionary = UpdateFile.UpdateSingleType("mp3");
             });
             // "FileNameIsNo" marks a cancelled pick and keeps the earlier file.
-            if (myDictionary["FileName"] != "FileNameIsNo")
+            if (myDictionary == null)
+            {
+                MessageBox.Show("上传失败");
+            }
+            else if (myDictionary["FileName"] != "FileNameIsNo")
             {
                 SelectAudioUrl = myDictionary["FileUrl"];
                 OneAudio.Text = myDictionary["FileName"];

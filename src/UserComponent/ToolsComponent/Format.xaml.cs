@@ -74,7 +74,11 @@ namespace tts.UserComponent.ToolsComponent
                     });
                     // A FileName of "FileNameIsNo" means nothing was uploaded, so the previous
                     // selection is kept.
-                    if (myDictionary["FileName"] != "FileNameIsNo")
+                    if (myDictionary == null)
+                    {
+                        System.Windows.MessageBox.Show("上传失败");
+                    }
+                    else if (myDictionary["FileName"] != "FileNameIsNo")
                     {
                         SelectAudioUrl = myDictionary["FileUrl"];
                         OneAudio.Text = myDictionary["FileName"];

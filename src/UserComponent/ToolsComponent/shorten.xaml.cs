@@ -147,7 +147,11 @@ namespace tts.UserComponent.ToolsComponent
                     // Here the upload runs on the UI thread with no loading overlay; a
                     // "FileNameIsNo" result keeps the previous selection.
                     Dictionary<string, string> myDictionary = UpdateFile.UpdateSingleType("mp3");
-                    if (myDictionary["FileName"] != "FileNameIsNo")
+                    if (myDictionary == null)
+                    {
+                        System.Windows.MessageBox.Show("上传失败");
+                    }
+                    else if (myDictionary["FileName"] != "FileNameIsNo")
                     {
                         SelectAudioUrl = myDictionary["FileUrl"];
                         OneAudio.Text = myDictionary["FileName"];

@@ -71,7 +71,11 @@ namespace tts.UserComponent.ToolsComponent
 
                     // The "FileNameIsNo" marker means no file was chosen, so any earlier selection
                     // stays.
-                    if (myDictionary["FileName"] != "FileNameIsNo")
+                    if (myDictionary == null)
+                    {
+                        System.Windows.MessageBox.Show("上传失败");
+                    }
+                    else if (myDictionary["FileName"] != "FileNameIsNo")
                     {
                         SelectAudioUrl = myDictionary["FileUrl"];
                         OneAudio.Text = myDictionary["FileName"];
