@@ -58,7 +58,11 @@ namespace tts.UserComponent
             {
                 return UpdateFile.UpdateSingleType("mp3");
             });
-            if (MyDictionary["FileName"] != "FileNameIsNo")
+            if (MyDictionary == null)
+            {
+                MessageBox.Show("上传失败");
+            }
+            else if (MyDictionary["FileName"] != "FileNameIsNo")
             {
                 SelectAudioUrl = MyDictionary["FileUrl"];
                 SelectAudioName = MyDictionary["FileName"];
@@ -76,6 +80,9 @@ namespace tts.UserComponent
 
             try
             {
+                dt?.Stop();
+                _device?.Dispose();
+                _reader?.Dispose();
                 _reader = new MediaFoundationReader(SelectAudioUrl);
                 _device = new WaveOutEvent();
                 _device.Init(_reader);
@@ -84,7 +91,7 @@ namespace tts.UserComponent
                 var total = _reader.TotalTime;
 
                 sliderProgress.Maximum = (int)total.TotalMilliseconds;
-                lblDuration.Text = total.ToString(@"mm\:ss");
+                lblDuration.Text = ((int)total.TotalMinutes).ToString("00") + total.ToString(@"\:ss");
                 #endregion
                 #region Events
                 _cts = new CancellationTokenSource();
@@ -146,7 +153,7 @@ namespace tts.UserComponent
                 if (!_sliderLock)
                 {
                     sliderProgress.Value = (int)current.TotalMilliseconds;
-                    lblPosition.Text = current.ToString(@"mm\:ss");
+                    lblPosition.Text = ((int)current.TotalMinutes).ToString("00") + current.ToString(@"\:ss");
                 }
             }
             catch (Exception exception)
@@ -185,12 +192,12 @@ namespace tts.UserComponent
             Playing(null, null);
             NAudioPlayerUtil.Instance.DisPose();
 
-            if (startTime.Text.Length == 0)
+            if (!int.TryParse(startTime.Text, out int start))
             {
                 MessageBox.Show("请选择开始时间");
                 return;
             }
-            if (endTime.Text.Length == 0)
+            if (!int.TryParse(endTime.Text, out int end))
             {
                 MessageBox.Show("请选择结束时间");
                 return;
@@ -200,8 +207,8 @@ namespace tts.UserComponent
 
             var param = new JObject
             {
-                { "startTime", Convert.ToInt32(startTime.Text) * 1000 },
-                { "endTime", Convert.ToInt32(endTime.Text) * 1000 },
+                { "startTime", start * 1000 },
+                { "endTime", end * 1000 },
                 { "mp3url", SelectAudioUrl},
                 { "workType", 4 },
             };
@@ -271,7 +278,7 @@ namespace tts.UserComponent
         {
             if (_sliderLock)
             {
-                lblPosition.Text = TimeSpan.FromMilliseconds(sliderProgress.Value).ToString(@"mm\:ss");
+                lblPosition.Text = ((int)sliderProgress.Value / 60000).ToString("00") + TimeSpan.FromMilliseconds(sliderProgress.Value).ToString(@"\:ss");
             }
         }
         private void sliderProgress_MouseDown(object sender, MouseButtonEventArgs e)

@@ -49,6 +49,14 @@ namespace tts.UserComponent
         }
         private void wc_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                // 下载失败：回到更新提示，可重新下载
+                showMandatoryUpdatePopup.Visibility = Visibility.Visible;
+                showDownloadPropress.Visibility = Visibility.Collapsed;
+                MessageBox.Show(e.Error.Message);
+                return;
+            }
             showMandatoryUpdatePopup.Visibility = Visibility.Collapsed;
             showDownloadPropress.Visibility = Visibility.Collapsed;
             showDownloadComplete.Visibility = Visibility.Visible;

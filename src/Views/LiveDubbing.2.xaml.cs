@@ -140,6 +140,12 @@ namespace tts.Views
                 liveDubbingAnchorSampleModel_.IsPlaying = "0";
             }
             _device?.Pause();
+            if (_device != null)
+            {
+                _device.PlaybackStopped -= Device_OnPlaybackStopped;
+                _device.Dispose();
+                _reader.Dispose();
+            }
             LiveDubbingAnchorSampleModel liveDubbingAnchorSampleModel = (sender as FrameworkElement).DataContext as LiveDubbingAnchorSampleModel;
             liveDubbingAnchorSampleModel_ = liveDubbingAnchorSampleModel;
             liveDubbingAnchorSampleModel.IsPlaying = "1";
@@ -247,12 +253,19 @@ namespace tts.Views
                 var telephone = phoneNumber.Text.Trim();
                 Thread thread = new Thread(async () =>
                 {
-                    JObject response = await RequestApi.sendAuthCode(new JObject 
+                    try
                     {
-                        { "telephone",telephone}
-                    });
-                    var authCode = response["authcode"].ToString();
-                    code = authCode;
+                        JObject response = await RequestApi.sendAuthCode(new JObject 
+                        {
+                            { "telephone",telephone}
+                        });
+                        var authCode = response["authcode"].ToString();
+                        code = authCode;
+                    }
+                    catch (Exception)
+                    {
+                        MessageBox.Show("获取验证码失败，请稍后重试");
+                    }
                 });
                 thread.Start();
                 int waitingTime = 60;

@@ -137,6 +137,12 @@ namespace tts.Views
                 this.liveDubbingAnchorSampleModel_.IsPlaying = "0";
             }
             this._device?.Pause();
+            if (this._device != null)
+            {
+                this._device.PlaybackStopped -= Device_OnPlaybackStopped;
+                this._device.Dispose();
+                this._reader.Dispose();
+            }
             var element = sender as FrameworkElement;
             var dataContext = element.DataContext as LiveDubbingAnchorSampleModel;
 
@@ -226,10 +232,17 @@ namespace tts.Views
 
                 Thread thread = new Thread(async () =>
                 {
-                    JObject param = new JObject();
-                    param.Add("telephone", phone);
-                    JObject resultDatas = await RequestApi.sendAuthCode(param);
-                    LiveDubbing.code = resultDatas["authcode"].ToString();
+                    try
+                    {
+                        JObject param = new JObject();
+                        param.Add("telephone", phone);
+                        JObject resultDatas = await RequestApi.sendAuthCode(param);
+                        LiveDubbing.code = resultDatas["authcode"].ToString();
+                    }
+                    catch (Exception)
+                    {
+                        MessageBox.Show("获取验证码失败，请稍后重试");
+                    }
                 });
 
                 thread.Start();

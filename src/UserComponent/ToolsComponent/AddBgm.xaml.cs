@@ -166,7 +166,11 @@ namespace tts.UserComponent.ToolsComponent
                 myDictionary = UpdateFile.UpdateSingleType("mp3");
             });
             // "FileNameIsNo" marks a cancelled pick, and the earlier selection then stays.
-            if (myDictionary["FileName"] != "FileNameIsNo")
+            if (myDictionary == null)
+            {
+                MessageBox.Show("上传失败");
+            }
+            else if (myDictionary["FileName"] != "FileNameIsNo")
             {
                 SelectAudioUrl = myDictionary["FileUrl"];
                 OneAudio.Text = myDictionary["FileName"];
@@ -177,10 +181,19 @@ namespace tts.UserComponent.ToolsComponent
             if ("" != SelectAudioUrl)
             {
                 // The duration is truncated to whole seconds, so a 59.8 s voice counts as 59 in
-                // musicSeconds.
-                using (var audioFile = new NAudio.Wave.MediaFoundationReader(SelectAudioUrl))
+                // musicSeconds. A voice whose length cannot be read is dropped.
+                try
                 {
-                    TotalTime = (int)audioFile.TotalTime.TotalSeconds;
+                    using (var audioFile = new NAudio.Wave.MediaFoundationReader(SelectAudioUrl))
+                    {
+                        TotalTime = (int)audioFile.TotalTime.TotalSeconds;
+                    }
+                }
+                catch (System.Exception)
+                {
+                    SelectAudioUrl = "";
+                    OneAudio.Text = "点击选择音频";
+                    MessageBox.Show("读取音频失败，请重新选择");
                 }
             }
         }
@@ -204,7 +217,11 @@ namespace tts.UserComponent.ToolsComponent
             {
                 myDictionary = UpdateFile.UpdateSingleType("mp3");
             });
-            if (myDictionary["FileName"] != "FileNameIsNo")
+            if (myDictionary == null)
+            {
+                MessageBox.Show("上传失败");
+            }
+            else if (myDictionary["FileName"] != "FileNameIsNo")
             {
                 SelectAudioUrl2 = myDictionary["FileUrl"];
                 TwoAudio.Text = myDictionary["FileName"];

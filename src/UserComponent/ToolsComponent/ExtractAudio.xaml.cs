@@ -59,7 +59,11 @@ namespace tts.UserComponent.ToolsComponent
                 myDictionary = UpdateFile.UpdateSingleType("mp4");
             });
             // "FileNameIsNo" marks a cancelled pick, and the earlier video then stays selected.
-            if (myDictionary["FileName"] != "FileNameIsNo")
+            if (myDictionary == null)
+            {
+                MessageBox.Show("上传失败");
+            }
+            else if (myDictionary["FileName"] != "FileNameIsNo")
             {
                 SelectAudioUrl = myDictionary["FileUrl"];
                 OneAudio.Text = myDictionary["FileName"];
@@ -72,10 +76,21 @@ namespace tts.UserComponent.ToolsComponent
             if ("" != SelectAudioUrl)
             {
                 // The duration is truncated to whole milliseconds, so a 90.5 s video gives 90500,
-                // which is later sent as endTime.
-                NAudio.Wave.AudioFileReader audioFile = new NAudio.Wave.AudioFileReader(SelectAudioUrl);
-                int duration = (int)audioFile.TotalTime.TotalMilliseconds;
-                TotalMilliseconds = duration;
+                // which is later sent as endTime. A video whose length cannot be read is dropped.
+                try
+                {
+                    using (NAudio.Wave.AudioFileReader audioFile = new NAudio.Wave.AudioFileReader(SelectAudioUrl))
+                    {
+                        int duration = (int)audioFile.TotalTime.TotalMilliseconds;
+                        TotalMilliseconds = duration;
+                    }
+                }
+                catch (System.Exception)
+                {
+                    SelectAudioUrl = "";
+                    OneAudio.Text = "点击选择视频";
+                    MessageBox.Show("读取视频失败，请重新选择");
+                }
             }
         }
         //提取
@@ -152,6 +167,10 @@ namespace tts.UserComponent.ToolsComponent
                     _mainWindow.CloseLoading();
                     MessageBox.Show("下载出错，请重新合成！"+"错误原因：" + e.ToString());
                     return;
+                }
+                finally
+                {
+                    wc.Dispose();
                 }
                 MessageBox.Show("作品下载完成", "");
             }

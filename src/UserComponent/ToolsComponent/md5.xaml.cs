@@ -66,12 +66,12 @@ namespace tts.UserComponent.ToolsComponent
                         myDictionary = UpdateFile.UpdateSingleType("mp4");
                     });
                     // A null result is reported as a failed upload; a non-null result is reported
-                    // as a success before the "FileNameIsNo" marker is checked.
+                    // as a success unless it is the "FileNameIsNo" marker of a cancelled pick.
                     if (myDictionary != null)
                     {
-                        System.Windows.MessageBox.Show("上传成功");
                         if (myDictionary["FileName"] != "FileNameIsNo")
                         {
+                            System.Windows.MessageBox.Show("上传成功");
                             SelectVidioUrl = myDictionary["FileUrl"];
                             OneAudio.Text = myDictionary["FileName"];
                         }
@@ -134,7 +134,7 @@ namespace tts.UserComponent.ToolsComponent
                     wc.DownloadFileCompleted += new AsyncCompletedEventHandler(webClient_DownloadFileCompleted);
                     // The download is started without awaiting it, so the method returns at once.
                     // Completion is signalled by webClient_DownloadFileCompleted, which shows the
-                    // finished message and closes the overlay.
+                    // finished or failed message and closes the overlay.
                     wc.DownloadFileTaskAsync(url, filePaths);
                 }
                 catch (Exception e)
@@ -150,7 +150,15 @@ namespace tts.UserComponent.ToolsComponent
         }
         private void webClient_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
         {
-            System.Windows.MessageBox.Show("作品下载完成", "");
+            (sender as WebClient).Dispose();
+            if (e.Error != null)
+            {
+                System.Windows.MessageBox.Show("下载出错，请重新合成！错误原因：" + e.Error.ToString());
+            }
+            else
+            {
+                System.Windows.MessageBox.Show("作品下载完成", "");
+            }
             _mainWindow.CloseLoading();
         }
 

@@ -174,7 +174,11 @@ namespace tts.UserComponent.ToolsComponent
                     _mainWindow.CloseLoading();
                     System.Windows.MessageBox.Show("下载出错，请重新合成！错误原因：" + e.ToString());
                     return;
-                }                
+                }
+                finally
+                {
+                    wc.Dispose();
+                }
                 System.Windows.MessageBox.Show("作品下载完成", "");
             }
             else
