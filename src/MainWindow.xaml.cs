@@ -235,7 +235,7 @@ namespace tts
                 case "7":
                     frame.NavigationService.Navigate(works);
                     // The works list is reloaded after navigating, on every visit.
-                    works.SelecteWorks();
+                    works.SelectWorks();
                     break;
                 case "8":
                     leftPopup.IsOpen = true;
@@ -263,7 +263,7 @@ namespace tts
             // MenuNo keeps its previous value.
             Menu7.IsChecked = true;
             frame.NavigationService.Navigate(works);
-            works.SelecteWorks();
+            works.SelectWorks();
             works.showEditWorks.Visibility = Visibility.Collapsed;
             works.showWorks.Visibility = Visibility.Visible;
 
@@ -670,7 +670,7 @@ namespace tts
                 case "7":
                     Menu7.IsChecked = true;
                     frame.NavigationService.Navigate(works);
-                    works.SelecteWorks();
+                    works.SelectWorks();
                     break;
                 default:
                     break;
@@ -800,7 +800,7 @@ namespace tts
         /// <summary>
         /// 多音字替换
         /// </summary>
-        public void RepalceAllPolyphonicWord(string t)
+        public void ReplaceAllPolyphonicWord(string t)
         {
             workSpace.text.Text = t;
             //重新解析文本框

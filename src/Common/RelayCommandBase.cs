@@ -5,19 +5,19 @@ namespace tts.Common
 {
     public class RelayCommandBase : ICommand
     {
-        public Action<object> DoExcute { get; set; }
+        public Action<object> DoExecute { get; set; }
 
-        public Func<object, bool> DoCanExcute { get; set; }
+        public Func<object, bool> DoCanExecute { get; set; }
 
         public bool CanExecute(object parameter)
         {
-            // With no DoCanExcute set this returns false, so bound controls stay disabled.
-            return DoCanExcute?.Invoke(parameter) ?? false;
+            // With no DoCanExecute set this returns false, so bound controls stay disabled.
+            return DoCanExecute?.Invoke(parameter) ?? false;
         }
 
         public void Execute(object parameter)
         {
-            DoExcute?.Invoke(parameter);
+            DoExecute?.Invoke(parameter);
         }
 
         public event EventHandler CanExecuteChanged;

@@ -11,7 +11,7 @@ namespace tts.Models
         public string icon { get; set ; }
         public string issvip { get; set; }        
         public string isEmotion { get; set; }
-        public string enotionName { get; set; }
+        public string emotionName { get; set; }
         public string degree { get; set; }
         public string style { get; set; }
         /// <summary>
@@ -20,17 +20,17 @@ namespace tts.Models
         /// <param name="name">名称</param>
         /// <param name="icon">头像</param>
         /// <param name="issvip">是否会员</param>
-        public AnchorModel(string id, string name, string icon, string issvip,string isEmotion = "0", string enotionName = "", string degree = "", string style = "")
+        public AnchorModel(string id, string name, string icon, string issvip,string isEmotion = "0", string emotionName = "", string degree = "", string style = "")
         {
             // Only id, name, icon and issvip are required. isEmotion defaults to "0", and
-            // enotionName, degree and style default to empty strings, so a caller that passes four
+            // emotionName, degree and style default to empty strings, so a caller that passes four
             // values gets a voice with no emotion settings.
             this.id = id;
             this.name = name;
             this.icon = icon;
             this.issvip = issvip;
             this.isEmotion = isEmotion;
-            this.enotionName = enotionName;
+            this.emotionName = emotionName;
             this.degree = degree;
             this.style = style;
         }

@@ -174,7 +174,7 @@ namespace tts.UserComponent
                 MessageBox.Show("请先选择音频...");
                 return;
             }
-            StratWork(1);
+            StartWork(1);
         }
         private void ClickExport(object sender, RoutedEventArgs e)
         {
@@ -183,9 +183,9 @@ namespace tts.UserComponent
                 MessageBox.Show("请先选择音频...");
                 return;
             }
-            StratWork(2);
+            StartWork(2);
         }
-        private async void StratWork(int Type)
+        private async void StartWork(int Type)
         {
             ChangePlayStatus("-1");
 

@@ -89,7 +89,7 @@ namespace tts.UserComponent
                     newText.Append(c);
                 }
             }
-            _mainWindow.RepalceAllPolyphonicWord(newText.ToString());
+            _mainWindow.ReplaceAllPolyphonicWord(newText.ToString());
             Close(null, null);
         }
 

@@ -100,7 +100,7 @@ namespace tts.UserComponent
                 MessageBox.Show("请选择第二个音频...");
                 return;
             }
-            StratWork(1);
+            StartWork(1);
         }
         private void ClickExport(object sender, RoutedEventArgs e)
         {
@@ -114,9 +114,9 @@ namespace tts.UserComponent
                 MessageBox.Show("请选择第二个音频...");
                 return;
             }
-            StratWork(2);
+            StartWork(2);
         }
-        private async void StratWork(int Type)
+        private async void StartWork(int Type)
         {
 
             _mainWindow.ShowLoading("");

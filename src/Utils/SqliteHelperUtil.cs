@@ -105,17 +105,17 @@ namespace tts.Utils
 
         public void deleteModel(CollectionModel model)
         {
-            string deletelSQL = "delete from anchor_collection where ";
-            deletelSQL = deletelSQL + "name=@name and anchorType=" + ((int)DBAnchorType.Anchor_Common).ToString();
-             SQLiteCommand command = new SQLiteCommand(deletelSQL, m_dbConnection);
+            string deleteSQL = "delete from anchor_collection where ";
+            deleteSQL = deleteSQL + "name=@name and anchorType=" + ((int)DBAnchorType.Anchor_Common).ToString();
+             SQLiteCommand command = new SQLiteCommand(deleteSQL, m_dbConnection);
              command.Parameters.AddWithValue("@name", model.name);
              command.ExecuteNonQuery();
         }
         public void deleteEmotionModel(CollectionModel model)
         {
-            string deletelSQL = "delete from anchor_collection where ";
-            deletelSQL = deletelSQL + "name=@name and anchorType=" + ((int)DBAnchorType.Anchor_Emotion).ToString();
-            SQLiteCommand command = new SQLiteCommand(deletelSQL, m_dbConnection);
+            string deleteSQL = "delete from anchor_collection where ";
+            deleteSQL = deleteSQL + "name=@name and anchorType=" + ((int)DBAnchorType.Anchor_Emotion).ToString();
+            SQLiteCommand command = new SQLiteCommand(deleteSQL, m_dbConnection);
             command.Parameters.AddWithValue("@name", model.name);
             command.ExecuteNonQuery();
         }

@@ -20,7 +20,7 @@ namespace tts.Views
         /// <summary>
         /// 查询我的作品
         /// </summary>
-        public async void SelecteWorks()
+        public async void SelectWorks()
         {
             worksList.ItemsSource = null;
             worksHint.Text = "";
@@ -94,7 +94,7 @@ namespace tts.Views
                 return;
             }
             GoBack(null, null);
-            SelecteWorks();
+            SelectWorks();
         }
     }
 }

@@ -2,7 +2,7 @@
  * Mixes a voice track with background music on the server. Two pickers upload files and keep their
  * returned locations; the first also records the voice length in whole seconds. Sliders hold the
  * two volumes, the music lead-in before the voice and the music tail after it. Preview and export
- * both call StratWork, which sends these values with workType 6 and then plays or saves the
+ * both call StartWork, which sends these values with workType 6 and then plays or saves the
  * returned mp3. Picking a file needs a signed-in user whose isinsvip setting is "1".
  */
 using Newtonsoft.Json.Linq;
@@ -27,8 +27,8 @@ namespace tts.UserComponent.ToolsComponent
         private string SelectAudioUrl = "";
         private string SelectAudioUrl2 = ""; 
         private string AudioUrl = "";
-        private string AudioVolum = "1";
-        private string BgmVolum = "1";
+        private string AudioVolume = "1";
+        private string BgmVolume = "1";
         //延后
         private int Delay = 0;
         //延续
@@ -56,7 +56,7 @@ namespace tts.UserComponent.ToolsComponent
                 return;
             }
 
-            StratWork(1);
+            StartWork(1);
  
         }
         //立即合成
@@ -74,7 +74,7 @@ namespace tts.UserComponent.ToolsComponent
                 return;
             }
 
-            StratWork(2);
+            StartWork(2);
         }
 
         /// <summary>
@@ -82,14 +82,14 @@ namespace tts.UserComponent.ToolsComponent
         /// lead-in plus the voice plus the tail, sent in milliseconds. For example, a 2 s delay, a
         /// 60 s voice and a 3 s tail give musicSeconds 65000 and beforeTextTime 2000.
         /// </summary>
-        private async void StratWork(int Type)
+        private async void StartWork(int Type)
         {
             _mainWindow.ShowLoading("");
             int musicSeconds = Delay + Continuation + TotalTime;
             JObject param = new JObject();
             param.Add("bgmurl",SelectAudioUrl2);
-            param.Add("volume",AudioVolum);
-            param.Add("bgmVolume",BgmVolum);
+            param.Add("volume",AudioVolume);
+            param.Add("bgmVolume",BgmVolume);
             param.Add("musicSeconds",musicSeconds*1000);
             param.Add("beforeTextTime",Delay*1000);
             param.Add("mp3url",SelectAudioUrl);
@@ -112,7 +112,7 @@ namespace tts.UserComponent.ToolsComponent
         }
         /// <summary>
         /// Toggles the shared AudioPlayer. If it is playing, it stops; otherwise the url plays and
-        /// the button shows its stop label. StratWork runs before this, so a click that only stops
+        /// the button shows its stop label. StartWork runs before this, so a click that only stops
         /// playback still sends one server request.
         /// </summary>
         private void PlayAudio(string Url)
@@ -233,14 +233,14 @@ namespace tts.UserComponent.ToolsComponent
         {
             // The slider runs from 1 to 5 and its value is truncated, so 2.7 is sent as the string
             // "2".
-            AudioVolum = ((int)audioSlider.Value).ToString();
-            oriText.Text = AudioVolum + "倍";
+            AudioVolume = ((int)audioSlider.Value).ToString();
+            oriText.Text = AudioVolume + "倍";
         }
         //背景音量
         private void PauseBgmVoiumChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
-            BgmVolum = ((int)bgmSlider.Value).ToString();
-            bgmText.Text = BgmVolum + "倍";
+            BgmVolume = ((int)bgmSlider.Value).ToString();
+            bgmText.Text = BgmVolume + "倍";
         } 
         //延后
         private void DelayChanged(object sender, RoutedPropertyChangedEventArgs<double> e)

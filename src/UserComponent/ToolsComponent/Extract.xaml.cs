@@ -1,7 +1,7 @@
 /*
  * Re-encodes a chosen audio file on the server by channel mode, sample rate and bitrate. Sliders
  * pick indexes into fixed rate lists, and radio buttons set a channel code. Preview and export
- * both call StratWork, which sends the choices with workType 2. It then plays the result through
+ * both call StartWork, which sends the choices with workType 2. It then plays the result through
  * the shared AudioPlayer or saves it with "_修改" appended to the shown name. Picking a file needs a
  * signed-in member.
  */
@@ -62,7 +62,7 @@ namespace tts.UserComponent.ToolsComponent
                 return;
             }
 
-            StratWork(1);
+            StartWork(1);
          }
         //立即合成
         private void ClickExport(object sender, RoutedEventArgs e)
@@ -74,7 +74,7 @@ namespace tts.UserComponent.ToolsComponent
                 return;
             }
 
-            StratWork(2);
+            StartWork(2);
         }
 
         /// <summary>
@@ -82,7 +82,7 @@ namespace tts.UserComponent.ToolsComponent
         /// as soon as the server answers. A null answer keeps the earlier result and does nothing
         /// more.
         /// </summary>
-        private async void StratWork(int Type)
+        private async void StartWork(int Type)
         {
             _mainWindow.ShowLoading("");
 
@@ -110,7 +110,7 @@ namespace tts.UserComponent.ToolsComponent
         }
         /// <summary>
         /// Toggles the shared AudioPlayer. If it is playing, it stops; otherwise the url plays and
-        /// the button shows its stop label. The server request in StratWork runs first, even when
+        /// the button shows its stop label. The server request in StartWork runs first, even when
         /// the click only stops playback.
         /// </summary>
         private void PlayAudio(string Url)

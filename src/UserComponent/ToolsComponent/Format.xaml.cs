@@ -1,7 +1,7 @@
 /*
  * Lets a logged-in member with the right membership upload an MP3, pick one of five target formats
  * and have the service convert it. ClickSelect stores the uploaded file's URL in SelectAudioUrl
- * and its name in OneAudio. The ClickType handlers set ForamtType. ClickExport sends both to
+ * and its name in OneAudio. The ClickType handlers set FormatType. ClickExport sends both to
  * RequestApi.SmallTools and saves the returned file, and it refuses to run until a selection has
  * set SelectAudioUrl.
  */
@@ -39,12 +39,12 @@ namespace tts.UserComponent.ToolsComponent
         /// Target format, sent as audioType and used as the saved file's extension; it starts as
         /// aac, the same value ClickType1 sets.
         /// </summary>
-        string ForamtType = "aac";
+        string FormatType = "aac";
         string AudioUrl = "";
         public Format()
         {
             InitializeComponent();
-            ForamtType = "aac";
+            FormatType = "aac";
         }
 
         private async void ClickSelect(object sender, MouseButtonEventArgs e)
@@ -99,7 +99,7 @@ namespace tts.UserComponent.ToolsComponent
             {
                 _mainWindow.ShowLoading("");
                 JObject param = new JObject();
-                param.Add("audioType", ForamtType);
+                param.Add("audioType", FormatType);
                 param.Add("mp3url", SelectAudioUrl);
                 // workType 3 picks format conversion on the shared SmallTools endpoint; the
                 // Shorten and Volume tools send 11 and 1.
@@ -111,7 +111,7 @@ namespace tts.UserComponent.ToolsComponent
                     AudioUrl = resultDatas["mp3Url"].ToString();
                     // The result is saved with the chosen format as extension and "2" appended to
                     // the displayed name, e.g. "voice" becomes "voice2".
-                    DrarozoTools.DownloadSave(AudioUrl, ForamtType, OneAudio.Text+"2");
+                    DrarozoTools.DownloadSave(AudioUrl, FormatType, OneAudio.Text+"2");
                 }
             }
         }
@@ -119,24 +119,24 @@ namespace tts.UserComponent.ToolsComponent
         //格式类型转换
         private void ClickType1(object sender, RoutedEventArgs e)
         {
-            ForamtType = "aac";
+            FormatType = "aac";
         }
 
         private void ClickType2(object sender, RoutedEventArgs e)
         {
-            ForamtType = "mov";
+            FormatType = "mov";
         }
         private void ClickType3(object sender, RoutedEventArgs e)
         {
-            ForamtType = "wav";
+            FormatType = "wav";
         }
         private void ClickType4(object sender, RoutedEventArgs e)
         {
-            ForamtType = "flac";
+            FormatType = "flac";
         }
         private void ClickType5(object sender, RoutedEventArgs e)
         {
-            ForamtType = "m4a";
+            FormatType = "m4a";
         }
     }
 }

@@ -34,7 +34,7 @@ namespace tts.UserComponent.ToolsComponent
         /// URL of the uploaded video; it stays empty until an upload succeeds, and ClickExport
         /// checks for that.
         /// </summary>
-        string SelectVidioUrl = "";
+        string SelectVideoUrl = "";
         public Md5()
         {
             InitializeComponent();
@@ -72,7 +72,7 @@ namespace tts.UserComponent.ToolsComponent
                         if (myDictionary["FileName"] != "FileNameIsNo")
                         {
                             System.Windows.MessageBox.Show("上传成功");
-                            SelectVidioUrl = myDictionary["FileUrl"];
+                            SelectVideoUrl = myDictionary["FileUrl"];
                             OneAudio.Text = myDictionary["FileName"];
                         }
                     }
@@ -86,14 +86,14 @@ namespace tts.UserComponent.ToolsComponent
         }
         private async void ClickExport(object sender, RoutedEventArgs e)
         {
-            if (SelectVidioUrl=="")
+            if (SelectVideoUrl=="")
             {
                 System.Windows.MessageBox.Show("请先选择视频...");
             }
             else
             {
                 Newtonsoft.Json.Linq.JObject param = new Newtonsoft.Json.Linq.JObject();
-                param.Add("reqUrl", SelectVidioUrl);
+                param.Add("reqUrl", SelectVideoUrl);
                 _mainWindow.ShowLoading("");
                 // The service returns the processed video's address under resUrl; the download
                 // keeps the shown name with "_md5修改" appended.

@@ -1,6 +1,6 @@
 /*
  * Shortens long pauses in an uploaded MP3 through the service. The slider sets the pause limit cy
- * in milliseconds, and ClickSelect records the uploaded file. Both buttons go through StratWork,
+ * in milliseconds, and ClickSelect records the uploaded file. Both buttons go through StartWork,
  * which sends the request and then either previews the result on the shared AudioPlayer or saves
  * it. Preview and save each send their own request, so every click processes the audio again.
  */
@@ -46,7 +46,7 @@ namespace tts.UserComponent.ToolsComponent
                 System.Windows.MessageBox.Show("请先选择音频...");
             }
             else
-                StratWork(1);
+                StartWork(1);
         }
         private void ClickExport(object sender, RoutedEventArgs e)
         {
@@ -55,14 +55,14 @@ namespace tts.UserComponent.ToolsComponent
                 System.Windows.MessageBox.Show("请先选择音频...");
             }
             else
-                StratWork(2);
+                StartWork(2);
         }
 
         /// <summary>
         /// Type 1 previews the processed audio; any other value saves it as an MP3 named after the
         /// selection with "_缩短" appended.
         /// </summary>
-        private async void StratWork(int Type)
+        private async void StartWork(int Type)
         {
             _mainWindow.ShowLoading("");
             JObject param = new JObject();

@@ -1,7 +1,7 @@
 /*
  * Boosts the loudness of an uploaded MP3 through the service by a whole-number factor chosen on a
  * slider. ClickSelect uploads the file on a worker thread and stores its URL. The preview and save
- * buttons both call StratWork, which sends the factor and URL as workType 1 and then either plays
+ * buttons both call StartWork, which sends the factor and URL as workType 1 and then either plays
  * the returned audio on the shared AudioPlayer or downloads it. The factor is kept in the volume
  * field as a string, and only the slider handler changes it.
  */
@@ -91,7 +91,7 @@ namespace tts.UserComponent.ToolsComponent
                 System.Windows.MessageBox.Show("请先选择音频...");
             }
             else
-                StratWork(1);
+                StartWork(1);
         }
         private void ClickExport(object sender, RoutedEventArgs e)
         {
@@ -100,14 +100,14 @@ namespace tts.UserComponent.ToolsComponent
                 System.Windows.MessageBox.Show("请先选择音频...");
             }
             else
-                StratWork(2);
+                StartWork(2);
         }
 
         /// <summary>
         /// Every call sends a new request, so previewing and then saving processes the audio twice.
         /// Type 1 previews; anything else saves the result with "_放大" appended to the name.
         /// </summary>
-        private async void StratWork(int Type)
+        private async void StartWork(int Type)
         {
             _mainWindow.ShowLoading("");
             JObject param = new JObject();

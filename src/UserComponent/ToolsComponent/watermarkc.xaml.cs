@@ -24,7 +24,7 @@ namespace tts.UserComponent.ToolsComponent
     /// </summary>
     public partial class Watermarkc : UserControl
     {
-        string VudioUrl = "";
+        string VideoUrl = "";
         MainWindow _mainWindow = System.Windows.Application.Current.Windows
             .Cast<Window>()
             .FirstOrDefault(window => window is MainWindow) as MainWindow;
