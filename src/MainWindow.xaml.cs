@@ -257,7 +257,7 @@ namespace tts
         /// <summary>
         /// 我的作品
         /// </summary>
-        public void checkedMenu_4()
+        public void checkedMenu_7()
         {
             // Setting IsChecked in code does not raise Click, so checkedMenu does not run and
             // MenuNo keeps its previous value.

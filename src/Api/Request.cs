@@ -109,16 +109,16 @@ namespace tts.Api
             //客户端保证16位
             String machineId = UserInfo.GetSettingString("machineId");
 
-            String aeskey = "";
-            aeskey = machineId[3].ToString() + machineId[7].ToString() + machineId[11].ToString() + machineId[15].ToString();
+            String deskey = "";
+            deskey = machineId[3].ToString() + machineId[7].ToString() + machineId[11].ToString() + machineId[15].ToString();
 
-            var content = new StringContent(DesUtil.Encrypt(plaintext, requestUrl.Replace("c=", "|").Split('|')[1].Split('&')[0] + aeskey), Encoding.UTF8, "text/html");
+            var content = new StringContent(DesUtil.Encrypt(plaintext, requestUrl.Replace("c=", "|").Split('|')[1].Split('&')[0] + deskey), Encoding.UTF8, "text/html");
             Console.WriteLine("aaaaa+" + cmd + "+" + requestUrl + "+" + content);
             HttpResponseMessage response = await client.PostAsync(requestUrl, content);
             var response_content = response.Content.ReadAsStringAsync().Result;
             response.Dispose();
             client.Dispose();
-            string response_bak = DesUtil.Decrypt(response_content, requestUrl.Replace("c=", "|").Split('|')[1].Split('&')[0] + aeskey);
+            string response_bak = DesUtil.Decrypt(response_content, requestUrl.Replace("c=", "|").Split('|')[1].Split('&')[0] + deskey);
 
             
             Console.WriteLine(response_content + "+" + cmd + "+" + requestUrl);
@@ -138,14 +138,14 @@ namespace tts.Api
             HttpClient client = new HttpClient();
 
             String plaintext = JsonConvert.SerializeObject(requestParamPlaintext);
-            String aeskey = "my" + requestUrl.Replace("c=", "|").Split('|')[1].Split('&')[0] + "wi";
-            var content = new StringContent(DesUtil.Encrypt(plaintext, aeskey), Encoding.UTF8, "application/json");
+            String deskey = "my" + requestUrl.Replace("c=", "|").Split('|')[1].Split('&')[0] + "wi";
+            var content = new StringContent(DesUtil.Encrypt(plaintext, deskey), Encoding.UTF8, "application/json");
             HttpResponseMessage response = await client.PostAsync(requestUrl, content);
             var response_content = response.Content.ReadAsStringAsync().Result;
             response.Dispose();
             client.Dispose();
             JObject response_content_jobj = JObject.Parse(response_content);// 解析成JSON对象
-            JObject response_content_jobj_jiemi = (JObject)JsonConvert.DeserializeObject(DesUtil.Decrypt(response_content_jobj["data"].ToString(), aeskey));//获取data数据
+            JObject response_content_jobj_jiemi = (JObject)JsonConvert.DeserializeObject(DesUtil.Decrypt(response_content_jobj["data"].ToString(), deskey));//获取data数据
             return response_content_jobj_jiemi;
         }
         /// <summary>
@@ -190,15 +190,15 @@ namespace tts.Api
             String plaintext = JsonConvert.SerializeObject(requestParamPlaintext);
             String machineId = UserInfo.GetSettingString("machineId");
 
-            String aeskey = "";
-            aeskey = machineId[3].ToString() + machineId[7].ToString() + machineId[11].ToString() + machineId[15].ToString();
+            String deskey = "";
+            deskey = machineId[3].ToString() + machineId[7].ToString() + machineId[11].ToString() + machineId[15].ToString();
 
-            var content = new StringContent(DesUtil.Encrypt(plaintext, requestUrl.Replace("c=", "|").Split('|')[1].Split('&')[0] + aeskey), Encoding.UTF8, "text/html");
+            var content = new StringContent(DesUtil.Encrypt(plaintext, requestUrl.Replace("c=", "|").Split('|')[1].Split('&')[0] + deskey), Encoding.UTF8, "text/html");
             HttpResponseMessage response = await client.PostAsync(requestUrl, content);
             var response_content = response.Content.ReadAsStringAsync().Result;
             response.Dispose();
             client.Dispose();
-            string response_bak = DesUtil.Decrypt(response_content, requestUrl.Replace("c=", "|").Split('|')[1].Split('&')[0] + aeskey);
+            string response_bak = DesUtil.Decrypt(response_content, requestUrl.Replace("c=", "|").Split('|')[1].Split('&')[0] + deskey);
             return (JObject)JsonConvert.DeserializeObject(response_bak);
         }
         /// <summary>

@@ -326,9 +326,6 @@ namespace tts.Api
        // 视频解析
         public static Task<JObject> videoParse(JObject param)
         {
-            // Lowercase videoParse (code 1108, operation VideoParse) is a separate method from
-            // VideoParse below; C# names are case-sensitive, so callers choose between them by
-            // casing alone.
             string url = APP.BaseUrl_data + "/api.php?c=1108&v=" + APP.Version + "&t=" + APP.TimeStamp + "&a=winwzzyy&d=" + APP.MachineId;
             return Request.request(url, "VideoParse", param);
         }
@@ -373,10 +370,8 @@ namespace tts.Api
         }
 
         // 视频翻译
-        public static Task<JObject> VideoParse(JObject param)
+        public static Task<JObject> VideoTrans(JObject param)
         {         
-              // Despite its name, this sends the videoTrans operation with code 1054 in both the
-              // URL and the extra argument.
               string url = APP.BaseUrl_Tuiwen + "/api/c=1054&v=" + APP.Version + "&t=" + APP.TimeStamp + "&a=winwzzyy";
             return Request.requestSWyc(url, "videoTrans", param, "1054");
         }

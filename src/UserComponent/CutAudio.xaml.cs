@@ -56,7 +56,7 @@ namespace tts.UserComponent
 
             var MyDictionary = await Task.Run(() =>
             {
-                return UpdateFile.UpdateSingleType("mp3");
+                return UploadFile.UploadSingleType("mp3");
             });
             if (MyDictionary == null)
             {

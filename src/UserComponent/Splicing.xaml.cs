@@ -44,7 +44,7 @@ namespace tts.UserComponent
             _mainWindow.ShowLoading("");
             var MyDictionary = await Task.Run(() =>
             {
-                return UpdateFile.UpdateSingleType("mp3");
+                return UploadFile.UploadSingleType("mp3");
             });
             if (MyDictionary == null)
             {
@@ -74,7 +74,7 @@ namespace tts.UserComponent
             _mainWindow.ShowLoading("");
             var MyDictionary = await Task.Run(() =>
             {
-                return UpdateFile.UpdateSingleType("mp3");
+                return UploadFile.UploadSingleType("mp3");
             });
             if (MyDictionary == null)
             {

@@ -62,7 +62,7 @@ namespace tts.UserComponent
                 return;
             }
             _mainWindow.CloseSynth();
-            _mainWindow.checkedMenu_4();
+            _mainWindow.checkedMenu_7();
         }
 
         private void Close(object sender, RoutedEventArgs e)

@@ -163,7 +163,7 @@ namespace tts.UserComponent.ToolsComponent
             var myDictionary = new System.Collections.Generic.Dictionary<string, string>();
             await Task.Run(() =>
             {
-                myDictionary = UpdateFile.UpdateSingleType("mp3");
+                myDictionary = UploadFile.UploadSingleType("mp3");
             });
             // "FileNameIsNo" marks a cancelled pick, and the earlier selection then stays.
             if (myDictionary == null)
@@ -215,7 +215,7 @@ namespace tts.UserComponent.ToolsComponent
             var myDictionary = new System.Collections.Generic.Dictionary<string, string>();
             await Task.Run(() =>
             {
-                myDictionary = UpdateFile.UpdateSingleType("mp3");
+                myDictionary = UploadFile.UploadSingleType("mp3");
             });
             if (myDictionary == null)
             {

@@ -161,7 +161,7 @@ namespace tts.UserComponent.ToolsComponent
             var myDictionary = new System.Collections.Generic.Dictionary<string, string>();
             await Task.Run(() =>
             {
-                myDictionary = UpdateFile.UpdateSingleType("mp3");
+                myDictionary = UploadFile.UploadSingleType("mp3");
             });
             // "FileNameIsNo" marks a cancelled pick and keeps the earlier file.
             if (myDictionary == null)

@@ -56,7 +56,7 @@ namespace tts.UserComponent.ToolsComponent
             var myDictionary = new System.Collections.Generic.Dictionary<string, string>();
             await Task.Run(() =>
             {
-                myDictionary = UpdateFile.UpdateSingleType("mp4");
+                myDictionary = UploadFile.UploadSingleType("mp4");
             });
             // "FileNameIsNo" marks a cancelled pick, and the earlier video then stays selected.
             if (myDictionary == null)

@@ -70,7 +70,7 @@ namespace tts.UserComponent.ToolsComponent
                     // the dictionary is read after the await, back on the UI thread.
                     await Task.Run(() =>
                     {
-                        myDictionary = UpdateFile.UpdateSingleType("mp3");
+                        myDictionary = UploadFile.UploadSingleType("mp3");
                     });
                     // A FileName of "FileNameIsNo" means nothing was uploaded, so the previous
                     // selection is kept.

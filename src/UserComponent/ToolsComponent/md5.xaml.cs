@@ -63,7 +63,7 @@ namespace tts.UserComponent.ToolsComponent
                     Dictionary<string, string> myDictionary = null;
                     await Task.Run(() =>
                     {
-                        myDictionary = UpdateFile.UpdateSingleType("mp4");
+                        myDictionary = UploadFile.UploadSingleType("mp4");
                     });
                     // A null result is reported as a failed upload; a non-null result is reported
                     // as a success unless it is the "FileNameIsNo" marker of a cancelled pick.

@@ -146,7 +146,7 @@ namespace tts.UserComponent.ToolsComponent
                 {
                     // Here the upload runs on the UI thread with no loading overlay; a
                     // "FileNameIsNo" result keeps the previous selection.
-                    Dictionary<string, string> myDictionary = UpdateFile.UpdateSingleType("mp3");
+                    Dictionary<string, string> myDictionary = UploadFile.UploadSingleType("mp3");
                     if (myDictionary == null)
                     {
                         System.Windows.MessageBox.Show("上传失败");

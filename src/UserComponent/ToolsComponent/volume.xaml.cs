@@ -66,7 +66,7 @@ namespace tts.UserComponent.ToolsComponent
                     // the dictionary is read only after the await completes.
                     await Task.Run(() =>
                     {
-                        myDictionary = UpdateFile.UpdateSingleType("mp3");
+                        myDictionary = UploadFile.UploadSingleType("mp3");
                     });
 
                     // The "FileNameIsNo" marker means no file was chosen, so any earlier selection

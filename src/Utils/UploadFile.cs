@@ -4,22 +4,22 @@ using System.Collections.Generic;
 
 namespace tts.Utils
 {
-    class UpdateFile
+    class UploadFile
     {
         /// <summary>
         /// 选择文件上传文件至OSS
         /// </summary>
-        public static Dictionary<string, string> UpdateSingleType(string Type)
+        public static Dictionary<string, string> UploadSingleType(string Type)
         {
             var map = new Dictionary<string, string>();
-            string Title, Type1;
+            string Title, folder;
             if (Type.Equals("mp4"))
             {
-                Title = "-选择视频"; Type1 = "video";
+                Title = "-选择视频"; folder = "video";
             }
             else
             {
-                Title = "-选择音乐"; Type1 = "music";
+                Title = "-选择音乐"; folder = "music";
             }
             OpenFileDialog openFileDialog = new OpenFileDialog();
             openFileDialog.Title = "文字转语音" + Title;
@@ -28,16 +28,16 @@ namespace tts.Utils
             openFileDialog.Filter = Type + "文件|*." + Type;
             if (openFileDialog.ShowDialog() == true)
             {
-                string urlIN = openFileDialog.FileName;
-                string name = urlIN.Substring(urlIN.LastIndexOf("\\") + 1);
+                string filePath = openFileDialog.FileName;
+                string name = filePath.Substring(filePath.LastIndexOf("\\") + 1);
                 DateTime dateTime = DateTime.Now;
-                Uri objString = AliyunOssUtil.upload("web2/"+Type1+"/"+ dateTime.Year + "/"+ dateTime.Month + "/"+ dateTime.Day + "/"+Common.APP.UserId + DateTimeOffset.Now.ToUnixTimeMilliseconds() +"."+Type, urlIN);
-                if (objString == null)
+                Uri uri = AliyunOssUtil.upload("web2/"+folder+"/"+ dateTime.Year + "/"+ dateTime.Month + "/"+ dateTime.Day + "/"+Common.APP.UserId + DateTimeOffset.Now.ToUnixTimeMilliseconds() +"."+Type, filePath);
+                if (uri == null)
                 {
                     return null;
                 }
                 map.Add("FileName", name.Split('.')[0]);
-                map.Add("FileUrl", objString.ToString());
+                map.Add("FileUrl", uri.ToString());
                 return map;
             }
             else
