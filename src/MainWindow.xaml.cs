@@ -151,23 +151,23 @@ namespace tts
             }
 
             //获取灰度开关
-            Newtonsoft.Json.Linq.JObject json_ = await Api.RequestApi.GrayControl(null) as Newtonsoft.Json.Linq.JObject;
+            Newtonsoft.Json.Linq.JObject json = await Api.RequestApi.GrayControl(null) as Newtonsoft.Json.Linq.JObject;
             // Status "0" is the only success case. The record key and id go to Common.APP, and
             // AnchorDetailVersion is stored under the setting "LineAnchorDetailVersion".
-            if (json_["status"].ToString().Equals("0"))
+            if (json["status"].ToString().Equals("0"))
             {
-                string TxRecordKey = json_["TxRecordKey"].ToString();
-                string TxRecordID = json_["TxRecordID"].ToString();
+                string TxRecordKey = json["TxRecordKey"].ToString();
+                string TxRecordID = json["TxRecordID"].ToString();
                 Common.APP.TxRecordKey = TxRecordKey;
                 Common.APP.TxRecordID = TxRecordID;
 
-                string nowAnchorDetailVersion = json_["AnchorDetailVersion"].ToString();
+                string nowAnchorDetailVersion = json["AnchorDetailVersion"].ToString();
                 Utils.UserInfo.UpdateSettingString("LineAnchorDetailVersion", nowAnchorDetailVersion);
             }
 
-            if (json_["status"].ToString().Equals("0"))
+            if (json["status"].ToString().Equals("0"))
             {
-                string newversioncode = json_["newversioncode"].ToString();
+                string newversioncode = json["newversioncode"].ToString();
                 // newversioncode must look like "version|flag". Without a '|', index 1 throws. The
                 // update dialog is shown whenever the version is higher.
                 string ver = newversioncode.Split('|')[0];
@@ -387,7 +387,7 @@ namespace tts
 
                 copywriting.ChangeStatus();
 
-                videoTools.ShowCopywriting_();
+                videoTools.RefreshCopywriting();
             }
             else
             {
@@ -861,7 +861,7 @@ namespace tts
             loginView.Clear_wxLoginQrcode();
             ChangeLoginStatus();
 
-            videoTools.ShowCopywriting_();
+            videoTools.RefreshCopywriting();
         }
 
         private void Window_KeyDown(object sender, System.Windows.Input.KeyEventArgs e)

@@ -24,7 +24,7 @@ namespace tts.Api
         /// <param name="param">参数</param>
         /// <returns></returns>
         ICallback _callback;
-        public static int i = 0;
+        public static int requestCount = 0;
         public static async Task<JObject> requestSynth(string requestUrl, string cmd, JObject param)
         {
             JObject requestParamPlaintext = Param.requestParam(cmd, param);
@@ -84,7 +84,7 @@ namespace tts.Api
             var Timer = "0";
 
 
-            if(i == 0)
+            if(requestCount == 0)
             {
                 int ServerTimer = Convert.ToInt32((await RequestApi.GetTimestamp(null))["timestamp"].ToString()); 
                 int ClientTimer = (int)(DateTime.Now - new DateTime(1970, 1, 1, 0, 0, 0, 0)).TotalSeconds;
@@ -102,7 +102,7 @@ namespace tts.Api
             }
 
             JObject requestParamPlaintext = Param.requestParam(cmd, param, Timer);
-            i++;
+            requestCount++;
             HttpClient client = new HttpClient(new HttpClientHandler() { Proxy = null });
 
             String plaintext = JsonConvert.SerializeObject(requestParamPlaintext);

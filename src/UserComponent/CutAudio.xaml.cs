@@ -101,7 +101,7 @@ namespace tts.UserComponent
                 dt.Tick += (s, ss) => { UpdateProgress(); };
                 dt.Start();
 
-                _device.PlaybackStopped += Device_OnPlaybackStopped_;
+                _device.PlaybackStopped += Device_OnPlaybackStopped;
 
                 #endregion
             }
@@ -161,7 +161,7 @@ namespace tts.UserComponent
                 MessageBox.Show(exception.ToString());
             }
         }
-        private async void Device_OnPlaybackStopped_(object sender, StoppedEventArgs e)
+        private async void Device_OnPlaybackStopped(object sender, StoppedEventArgs e)
         {
             ChangePlayStatus("-1");
 

@@ -241,7 +241,7 @@ namespace tts.Views
         /// Sends empty text only to get a new task id; each added line, preview and export start
         /// their own task this way.
         /// </summary>
-        private async Task<string> SplitText_()
+        private async Task<string> NewTaskId()
         {
             JObject param = new JObject();
             param.Add("text", "");
@@ -308,7 +308,7 @@ namespace tts.Views
                 anchorModel = anchorModel,
             });
 
-            string taskId = await SplitText_();
+            string taskId = await NewTaskId();
             bool isSynthSuccess = await Synth(taskId);
             _mainWindow.CloseLoadingSynth();
             // On failure, the line just appended is removed so the list holds only lines that have
@@ -343,7 +343,7 @@ namespace tts.Views
             }
             ChangePlayStatus("0");
             // One task id covers every frame of this preview.
-            string taskId = await SplitText_();
+            string taskId = await NewTaskId();
             // Lines are synthesized one after another, each awaited. Frames are zero-based and
             // totalFrame is the count, so three lines send 0/3, 1/3 and 2/3. The first failure
             // resets the button and stops.
@@ -520,9 +520,9 @@ namespace tts.Views
         /// </summary>
         public static bool CheckAudioDevice()
         {
-            NAudio.CoreAudioApi.MMDeviceEnumerator CoreAudio = new NAudio.CoreAudioApi.MMDeviceEnumerator();
-            NAudio.CoreAudioApi.MMDeviceCollection HardwareManage = CoreAudio.EnumerateAudioEndPoints(NAudio.CoreAudioApi.DataFlow.Render, NAudio.CoreAudioApi.DeviceState.Active);
-            if (HardwareManage.Count > 0)
+            NAudio.CoreAudioApi.MMDeviceEnumerator enumerator = new NAudio.CoreAudioApi.MMDeviceEnumerator();
+            NAudio.CoreAudioApi.MMDeviceCollection devices = enumerator.EnumerateAudioEndPoints(NAudio.CoreAudioApi.DataFlow.Render, NAudio.CoreAudioApi.DeviceState.Active);
+            if (devices.Count > 0)
             {
                 return true;
             }
@@ -617,7 +617,7 @@ namespace tts.Views
 
             Playing(null, null);
             _mainWindow.ShowLoadingSynth();
-            string taskId = await SplitText_();
+            string taskId = await NewTaskId();
             string totalText = "";
 
             for (var i = 0; i < dialogueAnchors.Count; i++)

@@ -31,8 +31,8 @@ namespace tts.Views
         public CancellationTokenSource _cts;
         public BackgroundMusicModel backgroundMusicModel;
         public LiveDubbingAnchorModel liveDubbingAnchorModel_;
-        public LiveDubbingAnchorSampleModel liveDubbingAnchorSampleModel__;
-        public LiveDubbingAnchorSampleModel liveDubbingAnchorSampleModel_;
+        public LiveDubbingAnchorSampleModel orderSample;
+        public LiveDubbingAnchorSampleModel playingSample;
         #region OSS
         public LiveDubbing()
         {
@@ -135,9 +135,9 @@ namespace tts.Views
         /// <param name="e"></param>
         private void PrePlay(object sender, RoutedEventArgs e)
         {
-            if (liveDubbingAnchorSampleModel_ != null)
+            if (playingSample != null)
             {
-                liveDubbingAnchorSampleModel_.IsPlaying = "0";
+                playingSample.IsPlaying = "0";
             }
             _device?.Pause();
             if (_device != null)
@@ -147,7 +147,7 @@ namespace tts.Views
                 _reader.Dispose();
             }
             LiveDubbingAnchorSampleModel liveDubbingAnchorSampleModel = (sender as FrameworkElement).DataContext as LiveDubbingAnchorSampleModel;
-            liveDubbingAnchorSampleModel_ = liveDubbingAnchorSampleModel;
+            playingSample = liveDubbingAnchorSampleModel;
             liveDubbingAnchorSampleModel.IsPlaying = "1";
             _reader = new NAudio.Wave.MediaFoundationReader(liveDubbingAnchorSampleModel.url);
             _device = new NAudio.Wave.WaveOutEvent();
@@ -163,9 +163,9 @@ namespace tts.Views
         /// <param name="e"></param>
         private async void Device_OnPlaybackStopped(object sender, NAudio.Wave.StoppedEventArgs e)
         {
-            if (liveDubbingAnchorSampleModel_ != null)
+            if (playingSample != null)
             {
-                liveDubbingAnchorSampleModel_.IsPlaying = "0";
+                playingSample.IsPlaying = "0";
             }
             _device?.Stop();
         }
@@ -188,7 +188,7 @@ namespace tts.Views
         private void ShowLiveDubbingAnchorAction(object sender, RoutedEventArgs e)
         {
             LiveDubbingAnchorSampleModel liveDubbingAnchorSampleModel = (sender as FrameworkElement).DataContext as LiveDubbingAnchorSampleModel;
-            liveDubbingAnchorSampleModel__ = liveDubbingAnchorSampleModel;
+            orderSample = liveDubbingAnchorSampleModel;
             ChangeStatus("1");
             liveDubbingAnchorActionIcon.ImageSource = new BitmapImage(new System.Uri(liveDubbingAnchorModel_.icon));
             liveDubbingAnchorActionName.Text = liveDubbingAnchorModel_.name;
@@ -352,8 +352,8 @@ namespace tts.Views
                 { "textlength", text.Text.Count()},
                 { "anchorname", liveDubbingAnchorModel_.name},
                 { "anchorid", liveDubbingAnchorModel_.id},
-                { "sampleurl", liveDubbingAnchorSampleModel__.url},
-                { "samplename", liveDubbingAnchorSampleModel__.name},
+                { "sampleurl", orderSample.url},
+                { "samplename", orderSample.name},
                 { "bgmname",backgroundMusicModel==null? "":backgroundMusicModel.name},
                 { "bgmurl", backgroundMusicModel==null? "":backgroundMusicModel.url},
                 { "note", notes.Text},
@@ -364,13 +364,13 @@ namespace tts.Views
             });
             orderId.Text = response["noncestr"].ToString();
             orderTextCount.Text = text.Text.Count().ToString();
-            orderVideo.Text = liveDubbingAnchorSampleModel__.name;
+            orderVideo.Text = orderSample.name;
             orderPrice.Text = "每100字" + price.ToString() + "元";
             orderAmount.Text = status == "1" ? (((text.Text.Count() / 100 + 1) * price) + 10).ToString() : ((text.Text.Count() / 100 + 1) * price).ToString();
 
             orderId_.Text = response["noncestr"].ToString();
             orderTextCount_.Text = text.Text.Count().ToString();
-            orderVideo_.Text = liveDubbingAnchorSampleModel__.name;
+            orderVideo_.Text = orderSample.name;
             orderPrice_.Text = "每100字" + price.ToString() + "元";
             orderAmount_.Text = status == "1" ? (((text.Text.Count() / 100 + 1) * price) + 10).ToString() + "元" : ((text.Text.Count() / 100 + 1) * price).ToString() + "元";
         }

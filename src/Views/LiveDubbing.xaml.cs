@@ -30,8 +30,8 @@ namespace tts.Views
         public BackgroundMusicModel backgroundMusicModel;
 
         public LiveDubbingAnchorModel liveDubbingAnchorModel_;
-        public LiveDubbingAnchorSampleModel liveDubbingAnchorSampleModel_;
-        public LiveDubbingAnchorSampleModel liveDubbingAnchorSampleModel__;
+        public LiveDubbingAnchorSampleModel playingSample;
+        public LiveDubbingAnchorSampleModel orderSample;
 
         public LiveDubbing()
         {
@@ -132,9 +132,9 @@ namespace tts.Views
 
         private void PrePlay(object sender, RoutedEventArgs e)
         {
-            if (this.liveDubbingAnchorSampleModel_ != null)
+            if (this.playingSample != null)
             {
-                this.liveDubbingAnchorSampleModel_.IsPlaying = "0";
+                this.playingSample.IsPlaying = "0";
             }
             this._device?.Pause();
             if (this._device != null)
@@ -146,7 +146,7 @@ namespace tts.Views
             var element = sender as FrameworkElement;
             var dataContext = element.DataContext as LiveDubbingAnchorSampleModel;
 
-            this.liveDubbingAnchorSampleModel_ = dataContext;
+            this.playingSample = dataContext;
             dataContext.IsPlaying = "1";
 
             _reader = new MediaFoundationReader(dataContext.url);
@@ -158,9 +158,9 @@ namespace tts.Views
 
         private async void Device_OnPlaybackStopped(object sender, StoppedEventArgs e)
         {
-            if (this.liveDubbingAnchorSampleModel_ != null)
+            if (this.playingSample != null)
             {
-                this.liveDubbingAnchorSampleModel_.IsPlaying = "0";
+                this.playingSample.IsPlaying = "0";
             }
 
             this._device?.Stop();
@@ -182,7 +182,7 @@ namespace tts.Views
             var dataContext = element.DataContext as LiveDubbingAnchorSampleModel;
 
 
-            this.liveDubbingAnchorSampleModel__ = dataContext;
+            this.orderSample = dataContext;
 
             ChangeStatus("1");
 
@@ -324,8 +324,8 @@ namespace tts.Views
             param.Add("textlength", text.Text.Count());
             param.Add("anchorname", liveDubbingAnchorModel_.name);
             param.Add("anchorid", liveDubbingAnchorModel_.id);
-            param.Add("sampleurl", liveDubbingAnchorSampleModel__.url);
-            param.Add("samplename", liveDubbingAnchorSampleModel__.name);
+            param.Add("sampleurl", orderSample.url);
+            param.Add("samplename", orderSample.name);
             param.Add("bgmname", backgroundMusicModel == null ? "" : backgroundMusicModel.name);
             param.Add("bgmurl", backgroundMusicModel == null ? "" : backgroundMusicModel.url);
             param.Add("note", notes.Text);
@@ -340,14 +340,14 @@ namespace tts.Views
 
             this.orderId.Text = result["noncestr"].ToString();
             this.orderTextCount.Text = text.Text.Count().ToString();
-            this.orderVideo.Text = liveDubbingAnchorSampleModel__.name;
+            this.orderVideo.Text = orderSample.name;
             this.orderPrice.Text = "每100字" + price.ToString() + "元";
             this.orderAmount.Text = status == "1" ? ((text.Text.Count() / 100 + 1) * price + 10).ToString() : ((text.Text.Count() / 100 + 1) * price).ToString();
 
 
             this.orderId_.Text = result["noncestr"].ToString();
             this.orderTextCount_.Text = text.Text.Count().ToString();
-            this.orderVideo_.Text = liveDubbingAnchorSampleModel__.name;
+            this.orderVideo_.Text = orderSample.name;
             this.orderPrice_.Text = "每100字" + price.ToString() + "元";
             this.orderAmount_.Text = status == "1" ? ((text.Text.Count() / 100 + 1) * price + 10).ToString() + "元" : ((text.Text.Count() / 100 + 1) * price).ToString() + "元";
         }

@@ -15,7 +15,7 @@ namespace tts.Views
 		/// <summary>
 		/// Last tool opened: 1 Md5, 2 Watermarkc, 3 Copywriting.
 		/// </summary>
-		int toolNenu = 0;
+		int openedTool = 0;
 		public VideoTools()
 		{
 			InitializeComponent();
@@ -25,14 +25,14 @@ namespace tts.Views
 		{
 			toolFrame.NavigationService.Navigate(new Md5());
 			ChangeVisibilityStatus("1");
-			toolNenu = 1;
+			openedTool = 1;
 		}
 
 		private void ShowWatermarkc(object sender, RoutedEventArgs e)
 		{
 			toolFrame.NavigationService.Navigate(new Watermarkc());
 			ChangeVisibilityStatus("1");
-			toolNenu = 2;
+			openedTool = 2;
 		}
 
 		private void ShowCopywriting(object sender, RoutedEventArgs e)
@@ -42,14 +42,14 @@ namespace tts.Views
 			c.ChangeStatus();
 			toolFrame.NavigationService.Navigate(c);
 			ChangeVisibilityStatus("1");
-			toolNenu = 3;
+			openedTool = 3;
 		}
 
-		public void ShowCopywriting_()
+		public void RefreshCopywriting()
 		{
-			// Both checks are needed: back is visible only while a tool is open, and toolNenu is
+			// Both checks are needed: back is visible only while a tool is open, and openedTool is
 			// never reset on return, so it alone could reopen over the menu.
-			if (back.Visibility == Visibility.Visible && toolNenu == 3)
+			if (back.Visibility == Visibility.Visible && openedTool == 3)
 			{
 				Copywriting c = new Copywriting();
 				c.copywritingTop.Visibility = Visibility.Collapsed;

@@ -1,6 +1,6 @@
 /*
  * Switches between a tool menu and a frame that hosts one tool page plus a back button. Each menu
- * handler navigates the frame to a new page, hides the menu and records the tool in toolNenu;
+ * handler navigates the frame to a new page, hides the menu and records the tool in openedTool;
  * GoBack disposes the shared audio player and shows the menu again.
  */
 using HandyControl.Controls;
@@ -21,9 +21,9 @@ namespace tts.Views
       
         /// <summary>
         /// Last tool opened: 0 none, 1 MD5, 2 text watermark, 3 library; going back leaves it
-        /// unchanged, so ShowCopywriting_ also checks the back button.
+        /// unchanged, so RefreshCopywriting also checks the back button.
         /// </summary>
-        private int toolNenu = 0;
+        private int openedTool = 0;
         #region 构造函数
         public VideoTools()
         {
@@ -39,7 +39,7 @@ namespace tts.Views
         {
             this.toolFrame.NavigationService.Navigate(new Md5());
             this.ChangeVisibilityStatus("1");
-            toolNenu = 1;
+            openedTool = 1;
         }
         /// <summary>
         /// 文字水印
@@ -50,7 +50,7 @@ namespace tts.Views
         {
             this.toolFrame.NavigationService.Navigate(new Watermarkc());
             this.ChangeVisibilityStatus("1");
-            toolNenu = 2;
+            openedTool = 2;
         }
         /// <summary>
         /// 素材库
@@ -67,13 +67,13 @@ namespace tts.Views
             copywriting.ChangeStatus();
             this.toolFrame.NavigationService.Navigate(copywriting);
             this.ChangeVisibilityStatus("1");
-            toolNenu = 3;
+            openedTool = 3;
         }
-        public void ShowCopywriting_()
+        public void RefreshCopywriting()
         {
-            // Both checks are needed: toolNenu stays 3 after GoBack, so without the visibility
+            // Both checks are needed: openedTool stays 3 after GoBack, so without the visibility
             // test this would reopen the library from the menu.
-            if (this.back.Visibility==Visibility.Visible && toolNenu == 3)
+            if (this.back.Visibility==Visibility.Visible && openedTool == 3)
             {
                 //隐藏上面的按钮
                 Copywriting copywriting = new Copywriting();

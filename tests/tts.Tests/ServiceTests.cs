@@ -21,7 +21,7 @@ namespace tts.Tests
             Configuration config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
             config.AppSettings.Settings["time_diff"].Value = DesUtil.Encrypt("-99999", "CHANGEME");
             config.Save();
-            Request.i = 0;
+            Request.requestCount = 0;
             JObject json = await RequestApi.GrayControl(null);
             Assert.Equal("0", json["status"].ToString());
             Assert.False(string.IsNullOrEmpty(json["TxRecordKey"].ToString()) || string.IsNullOrEmpty(json["TxRecordID"].ToString()));

@@ -31,13 +31,13 @@ namespace tts.UserComponent.ToolsComponent
         /// These are starting values only. The constructor moves both sliders to index 2, and their
         /// change handlers replace these values with 16000 and 96 while also setting the labels.
         /// </summary>
-        private int cy = 8000;
-        private int bt = 32;
+        private int sampleRate = 8000;
+        private int bitRate = 32;
         /// <summary>
         /// Channel code from the radio buttons: 0 keeps the source channels, 1 is mono and 2 is
         /// stereo, matching their labels.
         /// </summary>
-        private int sd = 0;
+        private int channels = 0;
         private MainWindow _mainWindow = Application.Current.Windows.Cast<Window>().FirstOrDefault(window => window is MainWindow) as MainWindow;
         public Extract()
         {
@@ -87,9 +87,9 @@ namespace tts.UserComponent.ToolsComponent
             _mainWindow.ShowLoading("");
 
             JObject param = new JObject();
-            param.Add("channels",sd);
-            param.Add("samplingRate",cy);
-            param.Add("bitRate",bt);
+            param.Add("channels",channels);
+            param.Add("samplingRate",sampleRate);
+            param.Add("bitRate",bitRate);
             param.Add("mp3url",SelectAudioUrl);
             param.Add("workType",2);
 
@@ -178,16 +178,16 @@ namespace tts.UserComponent.ToolsComponent
         //声道选择
         private void ClickType1(object sender, RoutedEventArgs e)
         {
-            sd = (int)0;
+            channels = (int)0;
         }
 
         private void ClickType2(object sender, RoutedEventArgs e)
         {
-            sd =(int)1;
+            channels =(int)1;
         }
         private void ClickType3(object sender, RoutedEventArgs e)
         {
-            sd = (int)2;
+            channels = (int)2;
         }
 
         // 采样率
@@ -200,8 +200,8 @@ namespace tts.UserComponent.ToolsComponent
             int value = (int)cySlider.Value;
             if (value < GetSampleRates().Count)
             {
-                cy = GetSampleRates()[value];
-                cyText.Text = cy+"hz";
+                sampleRate = GetSampleRates()[value];
+                cyText.Text = sampleRate+"hz";
             }
         }
 
@@ -211,8 +211,8 @@ namespace tts.UserComponent.ToolsComponent
             int value = (int)btSlider.Value;
             if (value < GetBitRates().Count)
             {
-                bt = GetBitRates()[value];
-                btText.Text = bt+ "k";
+                bitRate = GetBitRates()[value];
+                btText.Text = bitRate+ "k";
             }
         }
 

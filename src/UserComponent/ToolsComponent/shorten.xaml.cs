@@ -1,6 +1,6 @@
 /*
- * Shortens long pauses in an uploaded MP3 through the service. The slider sets the pause limit cy
- * in milliseconds, and ClickSelect records the uploaded file. Both buttons go through StartWork,
+ * Shortens long pauses in an uploaded MP3 through the service. The slider sets pauseLimit in
+ * milliseconds, and ClickSelect records the uploaded file. Both buttons go through StartWork,
  * which sends the request and then either previews the result on the shared AudioPlayer or saves
  * it. Preview and save each send their own request, so every click processes the audio again.
  */
@@ -34,7 +34,7 @@ namespace tts.UserComponent.ToolsComponent
         /// Pause limit in milliseconds, kept in step with the slider; it is 120 until the slider
         /// moves.
         /// </summary>
-        int cy = 120;
+        int pauseLimit = 120;
         public Shorten()
         {
             InitializeComponent();
@@ -68,7 +68,7 @@ namespace tts.UserComponent.ToolsComponent
             JObject param = new JObject();
             // The service takes the limit in seconds, so 120 ms is sent as 0.12; dividing by
             // 1000.0 keeps the fraction that integer division would drop.
-            param.Add("delayThreshold", cy / 1000.0);
+            param.Add("delayThreshold", pauseLimit / 1000.0);
             // The volume threshold is fixed at 30; only the pause limit can be adjusted by the
             // user.
             param.Add("volumeThreshold",30);
@@ -123,9 +123,9 @@ namespace tts.UserComponent.ToolsComponent
         {
             // The slider value is truncated to whole milliseconds, e.g. 250.7 becomes 250, and
             // that same number fills both the label and the description.
-            cy = (int)shortSlider.Value;
-            shortText.Text = cy.ToString() + "ms";
-            shortDescText.Text = "注：将时长大于" + cy.ToString() + "毫秒的停顿缩短到" + cy.ToString() + "毫秒";
+            pauseLimit = (int)shortSlider.Value;
+            shortText.Text = pauseLimit.ToString() + "ms";
+            shortDescText.Text = "注：将时长大于" + pauseLimit.ToString() + "毫秒的停顿缩短到" + pauseLimit.ToString() + "毫秒";
         }
 
         // 选择文件
