@@ -177,7 +177,7 @@ namespace tts
                 // "1.2.4" becomes 124 and beats the local 123, and "1.10.0" becomes 1100. Every
                 // part must be digits, or int.Parse throws.
                 int iver = int.Parse(ver.Replace(".", ""));
-                int local_iver = int.Parse("1.2.3".Replace(".", ""));
+                int local_iver = int.Parse(Common.APP.Version.Replace(".", ""));
                 if (local_iver < iver)
                 {
                     ShowUpdate_Mandatory();

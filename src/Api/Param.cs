@@ -35,7 +35,7 @@ namespace tts.Api
             request.Add("userid", UserInfo.GetSettingString("userId"));
             request.Add("sha1", "YOUR_SHA1");
             request.Add("sign", "YOUR_SIGN");
-            request.Add("version", "1.2.3");
+            request.Add("version", APP.Version);
             request.Add("timestamp", time == "0" ? (Convert.ToInt64((DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, 0)).TotalSeconds)).ToString() : time);
 
             string isinsvip = "";

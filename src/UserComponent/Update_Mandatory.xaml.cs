@@ -33,7 +33,7 @@ namespace tts.UserComponent
                 string urlAddress = URL;
                 string SaveFileName = "wzzyy_update.new";
                 string curDir = Directory.GetCurrentDirectory();
-                string newFilename = Path.Combine(curDir, "wzzyy_update.new");
+                string newFilename = Path.Combine(curDir, SaveFileName);
                 wc.DownloadProgressChanged += new DownloadProgressChangedEventHandler(wc_DownloadProgressChanged);
                 wc.DownloadFileCompleted += new AsyncCompletedEventHandler(wc_DownloadFileCompleted);
                 wc.DownloadFileAsync(new System.Uri(urlAddress), newFilename, SaveFileName);
