@@ -151,18 +151,15 @@ namespace tts
             }
 
             //获取灰度开关
-            Newtonsoft.Json.Linq.JObject json = await Api.RequestApi.GrayControl(null) as Newtonsoft.Json.Linq.JObject;
+            Newtonsoft.Json.Linq.JObject json = await Api.RequestApi.GrayControl(null);
             // Status "0" is the only success case. The record key and id go to Common.APP, and
             // AnchorDetailVersion is stored under the setting "LineAnchorDetailVersion".
             if (json["status"].ToString().Equals("0"))
             {
-                string TxRecordKey = json["TxRecordKey"].ToString();
-                string TxRecordID = json["TxRecordID"].ToString();
-                Common.APP.TxRecordKey = TxRecordKey;
-                Common.APP.TxRecordID = TxRecordID;
+                Common.APP.TxRecordKey = json["TxRecordKey"].ToString();
+                Common.APP.TxRecordID = json["TxRecordID"].ToString();
 
-                string nowAnchorDetailVersion = json["AnchorDetailVersion"].ToString();
-                Utils.UserInfo.UpdateSettingString("LineAnchorDetailVersion", nowAnchorDetailVersion);
+                Utils.UserInfo.UpdateSettingString("LineAnchorDetailVersion", json["AnchorDetailVersion"].ToString());
             }
 
             if (json["status"].ToString().Equals("0"))

@@ -109,8 +109,7 @@ namespace tts.Api
             //客户端保证16位
             String machineId = UserInfo.GetSettingString("machineId");
 
-            String deskey = "";
-            deskey = machineId[3].ToString() + machineId[7].ToString() + machineId[11].ToString() + machineId[15].ToString();
+            String deskey = machineId[3].ToString() + machineId[7].ToString() + machineId[11].ToString() + machineId[15].ToString();
 
             var content = new StringContent(DesUtil.Encrypt(plaintext, requestUrl.Replace("c=", "|").Split('|')[1].Split('&')[0] + deskey), Encoding.UTF8, "text/html");
             Console.WriteLine("aaaaa+" + cmd + "+" + requestUrl + "+" + content);
@@ -190,8 +189,7 @@ namespace tts.Api
             String plaintext = JsonConvert.SerializeObject(requestParamPlaintext);
             String machineId = UserInfo.GetSettingString("machineId");
 
-            String deskey = "";
-            deskey = machineId[3].ToString() + machineId[7].ToString() + machineId[11].ToString() + machineId[15].ToString();
+            String deskey = machineId[3].ToString() + machineId[7].ToString() + machineId[11].ToString() + machineId[15].ToString();
 
             var content = new StringContent(DesUtil.Encrypt(plaintext, requestUrl.Replace("c=", "|").Split('|')[1].Split('&')[0] + deskey), Encoding.UTF8, "text/html");
             HttpResponseMessage response = await client.PostAsync(requestUrl, content);

@@ -29,8 +29,7 @@ namespace tts.UserComponent
             using (WebClient wc = new WebClient())
             {
                 
-                string URL = "https://updates.example/windows/app/wzzyy_update.new";
-                string urlAddress = URL;
+                string urlAddress = "https://updates.example/windows/app/wzzyy_update.new";
                 string SaveFileName = "wzzyy_update.new";
                 string curDir = Directory.GetCurrentDirectory();
                 string newFilename = Path.Combine(curDir, SaveFileName);

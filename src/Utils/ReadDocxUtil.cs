@@ -16,17 +16,15 @@ namespace tts.Utils
         {
             //word 2003版使用HWPFDocument + .doc后缀
             //word 2007版使用XWPFDocument + .docx后缀
-            var str = filePath;
             var file = "";
-            if (File.Exists(str))
+            if (File.Exists(filePath))
             {
-                var stream = new FileStream(str, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+                var stream = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 try
                 {
                     XWPFDocument document = new XWPFDocument(stream);
 
-                    var Content = document.Paragraphs;
-                    foreach (XWPFParagraph par in Content)
+                    foreach (XWPFParagraph par in document.Paragraphs)
                     {
                         file += (par.ParagraphText + "<br>&nbsp&nbsp");
                     }

@@ -19,8 +19,7 @@ namespace tts.Utils
                 {
                     return "";
                 }
-                string finalString = DesUtil.Decrypt(_settingString, "CHANGEME");
-                return finalString;
+                return DesUtil.Decrypt(_settingString, "CHANGEME");
             }
             catch (Exception e)
             {
@@ -34,8 +33,7 @@ namespace tts.Utils
             var cfa = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
             if (ConfigurationManager.AppSettings[settingName] != null)
                 cfa.AppSettings.Settings.Remove(settingName);
-            string newValueName = DesUtil.Encrypt(valueName, "CHANGEME");
-            cfa.AppSettings.Settings.Add(settingName, newValueName);
+            cfa.AppSettings.Settings.Add(settingName, DesUtil.Encrypt(valueName, "CHANGEME"));
             cfa.Save(ConfigurationSaveMode.Modified);
             ConfigurationManager.RefreshSection("appSettings");
         }

@@ -246,8 +246,7 @@ namespace tts.Views
             JObject param = new JObject();
             param.Add("text", "");
             JObject splitText = await RequestApi.SplitText(param);
-            string taskId = splitText["taskId"].ToString();
-            return taskId;
+            return splitText["taskId"].ToString();
         }
         /// <summary>
         /// Checks run in order: login, non-empty input, SVIP-only voice, then length limits
@@ -349,8 +348,8 @@ namespace tts.Views
             // resets the button and stops.
             for (var i = 0; i < dialogueAnchors.Count; i++)
             {
-                string currentFrame = (i).ToString();
-                string totalFrame = (dialogueAnchors.Count).ToString();
+                string currentFrame = i.ToString();
+                string totalFrame = dialogueAnchors.Count.ToString();
                 bool isSynth_out = await Synth_out(currentFrame, totalFrame, taskId, dialogueAnchors[i]);
                 if (!isSynth_out)
                 {
@@ -420,8 +419,7 @@ namespace tts.Views
                 System.Windows.MessageBox.Show("获取完整音频失败，请重试！");
                 return "";
             }
-            string intactUrl = result["intactOssUrl"].ToString();
-            return intactUrl;
+            return result["intactOssUrl"].ToString();
         }
         /// <summary>
         /// Synthesizes only the most recently added line as frame 0 of 1 under its own task. It
@@ -624,8 +622,8 @@ namespace tts.Views
             {
                 // Each text is followed by a comma, so lines "a" and "b" give "a,b,".
                 totalText += dialogueAnchors[i].text + ",";
-                string currentFrame = (i).ToString();
-                string totalFrame = (dialogueAnchors.Count).ToString();
+                string currentFrame = i.ToString();
+                string totalFrame = dialogueAnchors.Count.ToString();
                 bool isSynth_out = await Synth_out(currentFrame, totalFrame, taskId, dialogueAnchors[i]);
                 if (!isSynth_out)
                 {

@@ -178,16 +178,16 @@ namespace tts.UserComponent.ToolsComponent
         //声道选择
         private void ClickType1(object sender, RoutedEventArgs e)
         {
-            channels = (int)0;
+            channels = 0;
         }
 
         private void ClickType2(object sender, RoutedEventArgs e)
         {
-            channels =(int)1;
+            channels = 1;
         }
         private void ClickType3(object sender, RoutedEventArgs e)
         {
-            channels = (int)2;
+            channels = 2;
         }
 
         // 采样率

@@ -81,8 +81,7 @@ namespace tts.UserComponent.ToolsComponent
                 {
                     using (NAudio.Wave.AudioFileReader audioFile = new NAudio.Wave.AudioFileReader(SelectAudioUrl))
                     {
-                        int duration = (int)audioFile.TotalTime.TotalMilliseconds;
-                        TotalMilliseconds = duration;
+                        TotalMilliseconds = (int)audioFile.TotalTime.TotalMilliseconds;
                     }
                 }
                 catch (System.Exception)
