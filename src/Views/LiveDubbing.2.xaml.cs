@@ -60,10 +60,10 @@ namespace tts.Views
             liveDubbingAnchorIcon.ImageSource = new BitmapImage(new System.Uri(liveDubbingAnchorModel.icon));
             liveDubbingAnchorName.Text = liveDubbingAnchorModel.name;
             liveDubbingAnchorIntroduce.Text = liveDubbingAnchorModel.introduce;
-            var price_ = liveDubbingAnchorModel.price.Split('|')[0].Split(',')[0];
-            var price__ = liveDubbingAnchorModel.price.Split('|')[0].Split(',')[1];
-            price = System.Convert.ToInt32(price__);
-            liveDubbingAnchorPrice.Text = "每" + price_ + "字" + price__ + "元";
+            var unit = liveDubbingAnchorModel.price.Split('|')[0].Split(',')[0];
+            var perPrice = liveDubbingAnchorModel.price.Split('|')[0].Split(',')[1];
+            price = System.Convert.ToInt32(perPrice);
+            liveDubbingAnchorPrice.Text = "每" + unit + "字" + perPrice + "元";
             liveDubbingAnchorSampleList.ItemsSource = liveDubbingAnchorModel.liveDubbingAnchorSampleList;
         }
         /// <summary>
